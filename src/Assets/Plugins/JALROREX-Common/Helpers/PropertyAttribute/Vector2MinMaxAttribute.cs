@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace H.Common.Utils
+{
+    public class Vector2MinMaxAttribute : PropertyAttribute
+    {
+        public float MinLimit;
+        public float MaxLimit = 1f; 
+        public bool ShowEditRange;
+
+        public bool ShowDebugValues;
+
+        public Vector2MinMaxAttribute(int min, int max)
+        {
+            this.MinLimit = min;
+            this.MaxLimit = max;
+        }
+    }
+}

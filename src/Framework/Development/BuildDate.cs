@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace H.Internal
+{
+    public class BuildDate : ScriptableObject
+    {
+        public string buildDate;
+    }
+}

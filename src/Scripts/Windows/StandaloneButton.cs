@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace H.Internal.Windows
+{
+    public class StandaloneButton : MonoBehaviour
+    {
+        private void Awake()
+        {
+        }
+    }
+}
