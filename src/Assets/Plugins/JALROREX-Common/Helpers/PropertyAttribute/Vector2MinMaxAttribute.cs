@@ -10,7 +10,7 @@ namespace H.Common.Utils
 
         public bool ShowDebugValues;
 
-        public Vector2MinMaxAttribute(int min, int max)
+        public Vector2MinMaxAttribute(float min, float max)
         {
             this.MinLimit = min;
             this.MaxLimit = max;

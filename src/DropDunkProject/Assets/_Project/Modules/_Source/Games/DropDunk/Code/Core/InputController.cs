@@ -1,4 +1,3 @@
-using H.Games.DropDunk.Code.Values;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

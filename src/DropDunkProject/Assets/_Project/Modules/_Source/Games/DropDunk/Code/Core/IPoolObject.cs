@@ -1,0 +1,7 @@
+namespace H.Games.DropDunk.Code.Core
+{
+    public interface IPoolObject
+    {
+        void Refresh();
+    }
+}

@@ -1,0 +1,8 @@
+namespace H.Games.DropDunk.Code.Core
+{
+	public enum PoolType
+	{
+		Ordered,
+		Random
+	}
+}

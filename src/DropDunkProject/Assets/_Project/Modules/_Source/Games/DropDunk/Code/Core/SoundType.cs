@@ -1,0 +1,14 @@
+namespace H.Games.DropDunk.Code.Core
+{
+	public enum SoundType
+	{
+		Shot,
+		PlayerHit,
+		BasketHit,
+		Score,
+		ScorePerfect,
+		HighScore,
+		Collect,
+		Kill
+	}
+}

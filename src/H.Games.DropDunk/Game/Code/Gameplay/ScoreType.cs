@@ -1,0 +1,10 @@
+namespace H.Games.DropDunk.Code.Gameplay
+{
+	public enum ScoreType
+	{
+		PERFECT,
+		GREAT,
+		GOOD,
+		BAD
+	}
+}

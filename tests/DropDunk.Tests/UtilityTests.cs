@@ -1,0 +1,29 @@
+using System;
+using H.Framework.Utils;
+using H.Internal.Save;
+using UnityEngine;
+using Xunit;
+
+namespace DropDunk.Tests
+{
+    public class UtilityTests
+    {
+        [Fact]
+        public void ColorHexReadsColoursWithAndWithoutAlphaAndWritesThemBack()
+        {
+            Assert.Equal(new Color(1f, 128 / 255f, 0f, 1f), ColorHex.HexToColor("#FF8000"));
+            Assert.Equal(new Color(0f, 0f, 1f, 128 / 255f), ColorHex.HexToColor("0x0000FF80"));
+            Assert.Equal("FF8000FF", ColorHex.ColorToHex(ColorHex.HexToColor("FF8000")));
+            Assert.Equal(new Color(), ColorHex.HexToColor(""));
+        }
+
+        [Fact]
+        public void DateTimeParserRoundTripsAndFallsBackToNowOnBadInput()
+        {
+            var date = new DateTime(2026, 3, 4, 5, 6, 7);
+            Assert.Equal("03/04/2026 05:06:07", DateTimeParser.DateToString(date));
+            Assert.Equal(date, DateTimeParser.StringToDate(DateTimeParser.DateToString(date)));
+            Assert.True((DateTime.Now - DateTimeParser.StringToDate("not a date")).Duration() < TimeSpan.FromMinutes(1));
+        }
+    }
+}
