@@ -207,6 +207,12 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) => Set(key, value);
 
+        public static void DeleteKey(string key)
+        {
+            values.Remove(key);
+            Save();
+        }
+
         public static void DeleteAll()
         {
             values.Clear();

@@ -29,27 +29,27 @@ namespace H.Internal.CrossPromo
                 return;
             }
 
-            SetupBackground(HFramework.CrossPromo.IsRedButton());
+            SetupBackground(HFramework.CrossPromo.IsRedButtonEnabled());
             
-            if(HFramework.CrossPromo.IsCrossPromoConfigured())
+            if(HFramework.CrossPromo.IsConfigured)
             {
-                promoUrl = HFramework.CrossPromo.GetPromotedGameUrl();
+                promoUrl = HFramework.CrossPromo.GetPromoUrl();
                 
-                if(HFramework.CrossPromo.IsPromotedImageFetched())
+                if(HFramework.CrossPromo.IsImageFetched)
                 {                    
-                    crossPromoImage.sprite = HFramework.CrossPromo.GetPromotedImage();
+                    crossPromoImage.sprite = HFramework.CrossPromo.GetPromoImage();
                     crossPromoCanvasGroup.ShowGroup(
                         HFramework.CrossPromo.IsSlideInEnabled(), 
                         HFramework.CrossPromo.IsIdleShakeEnabled());
                 }
                 else
                 {
-                    HFramework.CrossPromo.OnPromotedImageFetched += OnPromotedImageFetched;
+                    HFramework.CrossPromo.OnPromoImageFetched += OnPromotedImageFetched;
                 }
             }
             else
             {
-                HFramework.CrossPromo.OnPromotedImageFetched += OnPromotedImageFetched;
+                HFramework.CrossPromo.OnPromoImageFetched += OnPromotedImageFetched;
             }
         }
 
@@ -60,7 +60,7 @@ namespace H.Internal.CrossPromo
 
         private void OnPromotedImageFetched(Sprite promoSprite)
         {
-            promoUrl = HFramework.CrossPromo.GetPromotedGameUrl();
+            promoUrl = HFramework.CrossPromo.GetPromoUrl();
             crossPromoImage.sprite = promoSprite;
             crossPromoCanvasGroup.ShowGroup(
                 HFramework.CrossPromo.IsSlideInEnabled(),
@@ -76,8 +76,8 @@ namespace H.Internal.CrossPromo
             string eventDescription = AnalyticsConst.VALUE_CROSS_PROMO;
             
             var customParameters = new System.Collections.Generic.Dictionary<string, object>();
-            customParameters.Add(AnalyticsConst.PARAM_PROMO_GAME, HFramework.CrossPromo.GetPromotedGameName());
-            customParameters.Add(AnalyticsConst.PARAM_CROSS_PROMO_COLOR, HFramework.CrossPromo.IsRedButton());
+            customParameters.Add(AnalyticsConst.PARAM_PROMO_GAME, HFramework.CrossPromo.GetPromoGame());
+            customParameters.Add(AnalyticsConst.PARAM_CROSS_PROMO_COLOR, HFramework.CrossPromo.IsRedButtonEnabled());
             
             HCommon.Analytics.LogCustomEvent(new CustomEventData(eventName, eventGroup, eventType, eventDescription,
                 customParameters, AnalyticsTarget.HBI | AnalyticsTarget.Firebase | AnalyticsTarget.AppsFlyer));
@@ -91,7 +91,7 @@ namespace H.Internal.CrossPromo
                 return;
             }
 
-            HFramework.CrossPromo.OnPromotedImageFetched -= OnPromotedImageFetched;
+            HFramework.CrossPromo.OnPromoImageFetched -= OnPromotedImageFetched;
         }
     }
 }

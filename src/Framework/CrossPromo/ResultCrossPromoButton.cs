@@ -23,7 +23,7 @@ namespace H.Internal.CrossPromo
                 return false;
             }
 
-            if(!HFramework.CrossPromo.IsCrossPromoConfigured() || !HFramework.CrossPromo.IsResultPromoAvailable())
+            if(!HFramework.CrossPromo.IsConfigured || !HFramework.CrossPromo.ResultPromo.IsSetup())
             {
                 return false;
             }
@@ -32,7 +32,7 @@ namespace H.Internal.CrossPromo
 
         public void Show()
         {
-            var promoData = HFramework.CrossPromo.GetResultPromoData();
+            var promoData = HFramework.CrossPromo.ResultPromo;
             promoButton.onClick.AddListener(() => OnButtonClick(promoData.url));
             promoButton.image.sprite = promoData.buttonUpSprite;
 
@@ -59,8 +59,8 @@ namespace H.Internal.CrossPromo
             string eventType = AnalyticsConst.VALUE_BUTTON;
             string eventDescription = description;
             var customParameters = new System.Collections.Generic.Dictionary<string, object>();
-            customParameters.Add(AnalyticsConst.PARAM_PROMO_GAME, HFramework.CrossPromo.GetPromotedGameName());
-            customParameters.Add(AnalyticsConst.PARAM_CROSS_PROMO_COLOR, HFramework.CrossPromo.IsRedButton());
+            customParameters.Add(AnalyticsConst.PARAM_PROMO_GAME, HFramework.CrossPromo.GetPromoGame());
+            customParameters.Add(AnalyticsConst.PARAM_CROSS_PROMO_COLOR, HFramework.CrossPromo.IsRedButtonEnabled());
             
             var data = new CustomEventData(eventName, eventGroup, eventType, eventDescription, customParameters,
                 AnalyticsTarget.HBI | AnalyticsTarget.Firebase | AnalyticsTarget.AppsFlyer);

@@ -26,6 +26,8 @@ namespace H.Internal.Hub
     
 		private void PrepareWalletSave(string sceneName)
 		{
+			var wallet = HCommon.Save.GetGameWallet();
+			HCommon.Save.SaveGame(wallet, true);
 		}
 
 		private void OnDestroy()

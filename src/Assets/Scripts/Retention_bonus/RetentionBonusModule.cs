@@ -52,6 +52,37 @@ namespace H.Framework.RetentionBonus
             return Service.GetTimePassed();
         }
 
+        public bool IsRetentionEnabled()
+        {
+            return IsGiftModeEnabled;
+        }
+
+        public int GetTimeLeftToGift()
+        {
+            return GetCurrentGift().itemTimer - GetTimePassed();
+        }
+
+        public string GetTimeLeftString()
+        {
+            return System.TimeSpan.FromSeconds(Mathf.Max(0, GetTimeLeftToGift())).ToString();
+        }
+
+        public RetentionBonusItemBase GetNextBonusItem()
+        {
+            return GetCurrentGift();
+        }
+
+        public string GetNextBonusID()
+        {
+            var gift = GetCurrentGift() as RetentionBonusItem;
+            return gift == null ? "cashID" : gift.itemID;
+        }
+
+        public int GetCashBonusValue()
+        {
+            return GetCashBonus();
+        }
+
 
         public static RetentionBonusItemBase GetCurrentGift()
         {

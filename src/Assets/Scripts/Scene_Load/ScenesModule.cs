@@ -1,5 +1,6 @@
 using H.Framework.Utils;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace H.Framework.Scenes
 {
@@ -25,6 +26,23 @@ namespace H.Framework.Scenes
                 if (sceneFade == null) HUtils.GetComponent(ref sceneFade, false);
                 return sceneFade;
             }
+        }
+
+        public UnityAction<string> OnLoadScene
+        {
+            get { return SceneController.OnLoadScene; }
+            set { SceneController.OnLoadScene = value; }
+        }
+
+        public UnityAction<string> OnSceneLoaded
+        {
+            get { return SceneController.OnSceneLoaded; }
+            set { SceneController.OnSceneLoaded = value; }
+        }
+
+        public void LoadScene(string sceneName)
+        {
+            SceneController.Load(sceneName);
         }
 
         private void InitializeModule()

@@ -24,6 +24,11 @@ namespace H.Framework.Share
             screenshotTimestamp = Time.realtimeSinceStartup;
         }
 
+        public void ShareScreenshot()
+        {
+            Share(HCommon.Config.GetGameConfig().ShareText);
+        }
+
         public void Share(string text)
         {
             StopAllCoroutines();

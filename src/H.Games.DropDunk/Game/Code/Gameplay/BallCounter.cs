@@ -16,7 +16,7 @@ namespace H.Games.DropDunk.Code.UI
 
 		private void Awake()
 		{
-			BriroVik.Game.OnGameContinue += ShowAllBalls;
+			HCommon.Game.OnGameContinue += ShowAllBalls;
 			GameMaster.Instance.OnBallMissed += HideBall;
 			ShowAllBalls();
 		}
@@ -53,8 +53,8 @@ namespace H.Games.DropDunk.Code.UI
 			if (GameMaster.Instance != null)
 				GameMaster.Instance.OnBallMissed -= HideBall;
 			
-			BriroVik.Game.OnGameContinue -= ShowAllBalls;
-			BriroVik.Game.OnGameplayStart -= ShowAllBalls;
+			HCommon.Game.OnGameContinue -= ShowAllBalls;
+			HCommon.Game.OnGameplayStart -= ShowAllBalls;
 		}
 	}
 }

@@ -22,7 +22,7 @@ namespace H.Games.DropDunk.Code.Gameplay
 		{
 			GamestateController.Instance.OnBallChanged += SetBallPrefab;
 			GamestateController.Instance.OnPipeChanged += SetPipeSprite;
-			BriroVik.Game.OnGameplayEnd += StopCannon;
+			HCommon.Game.OnGameplayEnd += StopCannon;
 			Initialize();
 			SetBallPrefab();
 			SetPipeSprite(GamestateController.Instance.Gamestate.CurrentPipeId);
@@ -39,7 +39,7 @@ namespace H.Games.DropDunk.Code.Gameplay
 			{
 				GamestateController.Instance.OnBallChanged -= SetBallPrefab;
 				GamestateController.Instance.OnPipeChanged -= SetPipeSprite;
-				BriroVik.Game.OnGameplayEnd -= StopCannon;
+				HCommon.Game.OnGameplayEnd -= StopCannon;
 			}
 		}
 

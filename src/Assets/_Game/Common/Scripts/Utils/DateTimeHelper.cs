@@ -10,7 +10,7 @@ namespace H.Common.Utils
             get { return new DateTime(1970, 1, 1); }
         }
 
-        public static DateTime GetDate(long timestampSeconds)
+        public static DateTime GetDate(this long timestampSeconds)
         {
             return Epoch.AddSeconds(timestampSeconds);
         }

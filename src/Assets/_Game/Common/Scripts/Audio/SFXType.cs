@@ -1,0 +1,7 @@
+namespace H.Common
+{
+    public enum SFXType
+    {
+        Share
+    }
+}

@@ -1,0 +1,7 @@
+namespace H.Common
+{
+    public struct PauseState
+    {
+        public bool isGamePaused;
+    }
+}

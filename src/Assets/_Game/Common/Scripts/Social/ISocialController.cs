@@ -1,0 +1,19 @@
+using UnityEngine.Events;
+
+namespace H.Common
+{
+    public interface ISocialController
+    {
+        UnityAction<string> OnFBNameFetched { get; set; }
+        UnityAction<string> OnFBPictureFetched { get; set; }
+        UnityAction<bool> OnLogInFBCompleted { get; set; }
+        UnityAction OnSignOut { get; set; }
+
+        void LogInFacebook();
+        void LogOutFacebook();
+        bool IsFBLoggedIn();
+        void FetchProfilePicture();
+        void FetchProfileName();
+        void FetchProfileAgeRange();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace H.Framework.Config
+{
+    public abstract class AbstractConfig : ScriptableObject
+    {
+    }
+}

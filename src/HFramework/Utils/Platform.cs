@@ -1,0 +1,9 @@
+namespace H.Framework.Utils
+{
+    public enum Platform
+    {
+        None,
+        Android,
+        IOS
+    }
+}

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using H.Framework;
+using UnityEngine;
+
+namespace H.Internal.Windows
+{
+    /// <summary>One item button for each vanity item of the current game's shop.</summary>
+    public class WindowCustomization : WindowFade
+    {
+        [SerializeField] private CustomizationItemButton itemButtonPrefab;
+        [SerializeField] private Transform itemsParent;
+
+        private readonly List<CustomizationItemButton> itemButtons = new List<CustomizationItemButton>();
+
+        protected override void OnShow()
+        {
+            base.OnShow();
+            foreach (var shop in HFramework.Economy.GetVanityShopLists())
+            {
+                foreach (var item in shop.VanityItemsShopList)
+                {
+                    var button = Instantiate(itemButtonPrefab, itemsParent);
+                    button.Setup(shop.ItemsCategory, item);
+                    itemButtons.Add(button);
+                }
+            }
+
+            Refresh();
+        }
+
+        public void Refresh()
+        {
+            itemButtons.ForEach(button => button.Refresh());
+        }
+    }
+}
