@@ -1,19 +1,117 @@
 using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
 using UnityStandIn;
+using Object = UnityEngine.Object;
+using Window = H.Framework.Windows.Window;
 
 namespace DropDunkPlayer
 {
-    /// <summary>The Unity player's part: resets the host, loads the first scene and runs its frames.</summary>
+    /// <summary>
+    /// The Unity player's part: resets the host on the data folder, loads the Startup scene, then runs a player's
+    /// commands from standard input and prints what the screen shows after each.
+    /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
             Host.Reset(args.Length > 0 ? args[0] : "PlayerData");
-            Host.RegisterScene("Startup", () => { });
-            Host.LoadScene("Startup");
-            Host.Run(1f);
+            Scenes.Register();
+            Host.LoadScene(Scenes.Startup);
+            Host.Frame();
+            PrintScreen();
+
+            string line;
+            while (!Host.HasQuit && (line = Console.ReadLine()) != null)
+            {
+                var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0)
+                {
+                    continue;
+                }
+
+                Console.WriteLine("> " + line);
+                Run(words);
+                PrintScreen();
+            }
+
             Console.WriteLine("DropDunk player stopped.");
             return 0;
+        }
+
+        private static void Run(string[] words)
+        {
+            switch (words[0])
+            {
+                case "wait":
+                    Host.Run(Number(words[1]));
+                    return;
+                case "touch":
+                    Host.Touch(Number(words[1]), Number(words[2]));
+                    break;
+                case "release":
+                    Host.Release();
+                    break;
+                case "click":
+                    var name = string.Join(" ", words.Skip(1));
+                    var target = Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == name || t.name == name + "(Clone)");
+                    if (target == null)
+                    {
+                        Console.WriteLine($"No active object called {name}");
+                        return;
+                    }
+
+                    Host.Click(target.gameObject);
+                    break;
+                case "key":
+                    Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                    break;
+                case "quit":
+                    Host.Quit();
+                    return;
+                default:
+                    Console.WriteLine("Commands: wait S | touch X Y | release | click NAME | key K | quit");
+                    return;
+            }
+
+            Host.Frame();
+        }
+
+        private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
+
+        /// <summary>The open windows, and the text of each active Text that is not under a hidden canvas group.</summary>
+        private static void PrintScreen()
+        {
+            if (Host.HasQuit)
+            {
+                return;
+            }
+
+            var windows = Object.FindObjectsOfType<Window>().Select(w => w.name.Replace("(Clone)", string.Empty));
+            Console.WriteLine("[screen] windows: " + string.Join(", ", windows));
+            var texts = Object.FindObjectsOfType<Text>()
+                .Where(t => t.GetComponentsInParentChain<CanvasGroup>().All(g => g.alpha > 0f) && t.text.Length > 0)
+                .Select(t => $"{t.name}: {t.text}");
+            Console.WriteLine("[screen] texts: " + string.Join(" | ", texts));
+        }
+
+        private static T[] GetComponentsInParentChain<T>(this Component component) where T : Component
+        {
+            return Enumerable.Repeat(component.transform, 1)
+                .Concat(Ancestors(component.transform))
+                .Select(t => t.GetComponent<T>())
+                .Where(c => c != null)
+                .ToArray();
+        }
+
+        private static System.Collections.Generic.IEnumerable<Transform> Ancestors(Transform transform)
+        {
+            for (var t = transform.parent; t != null; t = t.parent)
+            {
+                yield return t;
+            }
         }
     }
 }

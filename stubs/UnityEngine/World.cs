@@ -95,6 +95,11 @@ namespace UnityEngine
         /// <summary>The hierarchy under go stopped being active: OnDisable, and its coroutines end.</summary>
         public static void Sleep(GameObject go)
         {
+            foreach (var body in go.components.OfType<Rigidbody2D>())
+            {
+                body.velocity = Vector2.zero;
+            }
+
             foreach (var behaviour in go.components.OfType<MonoBehaviour>().ToArray())
             {
                 SleepComponent(behaviour);
@@ -217,7 +222,7 @@ namespace UnityEngine
         {
             if (mode == LoadSceneMode.Single)
             {
-                foreach (var go in Objects.Where(o => o.transform.parent == null && !o.persistent).ToArray())
+                foreach (var go in Objects.Where(o => o.transform.parent == null && !o.persistent).Reverse().ToArray())
                 {
                     DestroyNow(go);
                 }
@@ -335,7 +340,7 @@ namespace UnityEngine
         public static void QuitApplication()
         {
             SendToAll("OnApplicationQuit");
-            foreach (var go in Objects.Where(o => o.transform.parent == null).ToArray())
+            foreach (var go in Objects.Where(o => o.transform.parent == null).Reverse().ToArray())
             {
                 DestroyNow(go);
             }

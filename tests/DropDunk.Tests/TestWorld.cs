@@ -1,4 +1,8 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using DropDunkPlayer;
+using UnityEngine;
 using UnityStandIn;
 
 namespace DropDunk.Tests
@@ -6,12 +10,54 @@ namespace DropDunk.Tests
     /// <summary>Each test starts on a fresh host world over its own empty data folder, with Random seeded.</summary>
     public static class TestWorld
     {
-        public static string Reset(int seed = 1)
+        /// <summary>The log lines since the last reset.</summary>
+        public static readonly List<string> Log = new List<string>();
+
+        static TestWorld()
         {
-            var folder = Path.Combine(Path.GetTempPath(), "DropDunkTests", Path.GetRandomFileName());
+            Application.logMessageReceived += (message, stackTrace, type) => Log.Add(type == LogType.Log ? message : $"{type}: {message}");
+        }
+
+        public static string Reset(int seed = 1, string folder = null)
+        {
+            folder = folder ?? Path.Combine(Path.GetTempPath(), "DropDunkTests", Path.GetRandomFileName());
             Host.Reset(folder);
-            UnityEngine.Random.InitState(seed);
+            Random.InitState(seed);
+            Log.Clear();
             return folder;
         }
+
+        /// <summary>Starts the example's app as a player would and waits for the gameplay scene's Start window.</summary>
+        public static string StartApp(int seed = 1, string folder = null)
+        {
+            folder = Reset(seed, folder);
+            Scenes.Register();
+            Host.LoadScene(Scenes.Startup);
+            Host.Run(1f);
+            return folder;
+        }
+
+        /// <summary>Starts the app, then a game with the Start window's start button.</summary>
+        public static string StartGame(int seed = 1, string folder = null)
+        {
+            folder = StartApp(seed, folder);
+            Click("StartButton");
+            Host.Run(0.5f);
+            return folder;
+        }
+
+        /// <summary>The active object of that name (a clone's name too).</summary>
+        public static GameObject Find(string name) =>
+            Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == name || t.name == name + "(Clone)")?.gameObject;
+
+        public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
+
+        public static void Click(string name)
+        {
+            Host.Click(Find(name));
+            Host.Frame();
+        }
+
+        public static string Text(string name) => Find(name).GetComponent<UnityEngine.UI.Text>().text;
     }
 }

@@ -45,12 +45,19 @@ namespace H.Internal.Windows
             hideDirection = 1;
         }
 
-        protected override void Close()
+        protected override void OnHide()
         {
             if (hideDirection == 0)
             {
                 HCommon.Config.SetupGameConfig(gameToRestore);
                 gameToRestore = null;
+            }
+        }
+
+        protected override void Close()
+        {
+            if (hideDirection == 0)
+            {
                 base.Close();
                 return;
             }
