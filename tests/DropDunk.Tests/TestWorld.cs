@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using DropDunkPlayer;
 using UnityEngine;
 using UnityStandIn;
@@ -23,6 +24,12 @@ namespace DropDunk.Tests
             folder = folder ?? Path.Combine(Path.GetTempPath(), "DropDunkTests", Path.GetRandomFileName());
             Host.Reset(folder);
             Random.InitState(seed);
+
+            // a fresh world is a fresh run of the app: the game's static state starts anew too
+            typeof(H.Internal.Windows.ResultBannersContainer).GetField("currencyShown", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+            H.Framework.Scenes.SceneController.OnLoadScene = null;
+            H.Framework.Scenes.SceneController.OnSceneLoaded = null;
+            H.Games.DropDunk.Code.Core.ConsoleParameters.GodMode = false;
             Log.Clear();
             return folder;
         }
@@ -51,6 +58,22 @@ namespace DropDunk.Tests
             Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == name || t.name == name + "(Clone)")?.gameObject;
 
         public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
+
+        /// <summary>Runs frames until the condition holds (true) or the time is up (false).</summary>
+        public static bool RunUntil(System.Func<bool> condition, float maxSeconds)
+        {
+            for (var time = 0f; time < maxSeconds; time += 1f / 60f)
+            {
+                if (condition())
+                {
+                    return true;
+                }
+
+                Host.Frame();
+            }
+
+            return condition();
+        }
 
         public static void Click(string name)
         {
