@@ -177,6 +177,10 @@ namespace UnityEngine
                 copy.gameObject = clone;
                 clone.components.Add(copy);
                 map[component] = copy;
+                if (copy is MonoBehaviour behaviour)
+                {
+                    World.Behaviours.Add(behaviour);
+                }
             }
 
             foreach (var child in source.transform.children)
