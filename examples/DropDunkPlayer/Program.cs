@@ -81,7 +81,7 @@ namespace DropDunkPlayer
 
         private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
-        /// <summary>The open windows, and the text of each active Text that is not under a hidden canvas group.</summary>
+        /// <summary>The open windows, and the text of each active Text that is not faded out or under a hidden canvas group.</summary>
         private static void PrintScreen()
         {
             if (Host.HasQuit)
@@ -91,27 +91,22 @@ namespace DropDunkPlayer
 
             var windows = Object.FindObjectsOfType<Window>().Select(w => w.name.Replace("(Clone)", string.Empty));
             Console.WriteLine("[screen] windows: " + string.Join(", ", windows));
-            var texts = Object.FindObjectsOfType<Text>()
-                .Where(t => t.GetComponentsInParentChain<CanvasGroup>().All(g => g.alpha > 0f) && t.text.Length > 0)
-                .Select(t => $"{t.name}: {t.text}");
+            var texts = Object.FindObjectsOfType<Text>().Where(t => t.text.Length > 0 && IsVisible(t)).Select(t => $"{t.name}: {t.text}");
             Console.WriteLine("[screen] texts: " + string.Join(" | ", texts));
         }
 
-        private static T[] GetComponentsInParentChain<T>(this Component component) where T : Component
+        private static bool IsVisible(Text text)
         {
-            return Enumerable.Repeat(component.transform, 1)
-                .Concat(Ancestors(component.transform))
-                .Select(t => t.GetComponent<T>())
-                .Where(c => c != null)
-                .ToArray();
-        }
-
-        private static System.Collections.Generic.IEnumerable<Transform> Ancestors(Transform transform)
-        {
-            for (var t = transform.parent; t != null; t = t.parent)
+            for (var t = text.transform; t != null; t = t.parent)
             {
-                yield return t;
+                var group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.alpha <= 0f)
+                {
+                    return false;
+                }
             }
+
+            return text.color.a > 0f;
         }
     }
 }

@@ -26,8 +26,6 @@ namespace UnityEngine
             set => objectName = value;
         }
 
-        public int GetInstanceID() => instanceId;
-
         public static bool operator ==(Object x, Object y)
         {
             var xNull = ReferenceEquals(x, null) || x.destroyed;

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum ForceMode2D
     {
-        Force,
         Impulse
     }
 
@@ -16,16 +15,7 @@ namespace UnityEngine
         [SerializeField] private float m_GravityScale = 1f;
         [SerializeField] private float m_Drag;
         [SerializeField] private float m_AngularDrag = 0.05f;
-        [NonSerialized] private Vector2 force;
-
         public Vector2 velocity { get; set; }
-        public float mass => 1f;
-
-        public float gravityScale
-        {
-            get => m_GravityScale;
-            set => m_GravityScale = value;
-        }
 
         public float drag
         {
@@ -39,23 +29,13 @@ namespace UnityEngine
             set => m_AngularDrag = value;
         }
 
-        public void AddForce(Vector2 value, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (mode == ForceMode2D.Impulse)
-            {
-                velocity += value / mass;
-            }
-            else
-            {
-                force += value;
-            }
-        }
+        /// <summary>An impulse on the body, whose mass is 1.</summary>
+        public void AddForce(Vector2 impulse, ForceMode2D mode) => velocity += impulse;
 
         internal void Step(float dt)
         {
-            velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
+            velocity += Physics2D.gravity * m_GravityScale * dt;
             velocity *= 1f / (1f + dt * drag);
-            force = Vector2.zero;
             transform.position += (Vector3)(velocity * dt);
         }
     }
@@ -65,17 +45,7 @@ namespace UnityEngine
         [SerializeField] private bool m_IsTrigger;
         [SerializeField] private Vector2 m_Offset;
 
-        public bool isTrigger
-        {
-            get => m_IsTrigger;
-            set => m_IsTrigger = value;
-        }
-
-        public Vector2 offset
-        {
-            get => m_Offset;
-            set => m_Offset = value;
-        }
+        internal bool isTrigger => m_IsTrigger;
 
         public Bounds bounds
         {
@@ -86,7 +56,7 @@ namespace UnityEngine
             }
         }
 
-        internal Vector2 Center => transform.TransformPoint(offset);
+        internal Vector2 Center => transform.TransformPoint(m_Offset);
 
         internal abstract Vector2 Extents { get; }
 
@@ -112,15 +82,9 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        [SerializeField] private Vector2 m_Size = Vector2.one;
+        [SerializeField] private Vector2 m_Size = new Vector2(1, 1);
 
-        public Vector2 size
-        {
-            get => m_Size;
-            set => m_Size = value;
-        }
-
-        internal override Vector2 Extents => size * 0.5f;
+        internal override Vector2 Extents => m_Size * 0.5f;
 
         internal override Vector2 ClosestPoint(Vector2 point)
         {
@@ -133,15 +97,9 @@ namespace UnityEngine
     {
         [SerializeField] private float m_Radius = 0.5f;
 
-        public float radius
-        {
-            get => m_Radius;
-            set => m_Radius = value;
-        }
+        internal float WorldRadius => m_Radius * Math.Max(Math.Abs(transform.lossyScale.x), Math.Abs(transform.lossyScale.y));
 
-        internal float WorldRadius => radius * Math.Max(Math.Abs(transform.lossyScale.x), Math.Abs(transform.lossyScale.y));
-
-        internal override Vector2 Extents => new Vector2(radius, radius);
+        internal override Vector2 Extents => new Vector2(m_Radius, m_Radius);
 
         internal override Vector2 ClosestPoint(Vector2 point)
         {
@@ -176,7 +134,8 @@ namespace UnityEngine
             contacts = new[] { new ContactPoint2D { point = point } };
         }
 
-        public Collider2D collider { get; }
+        private readonly Collider2D collider;
+
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
         public ContactPoint2D[] contacts { get; }

@@ -3,17 +3,16 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public static class SceneManager
     {
-        /// <summary>Loads at the start of the next frame: Single first destroys every object not kept by DontDestroyOnLoad.</summary>
+        /// <summary>Loads at the start of the next frame: first destroys every object not kept by DontDestroyOnLoad.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
             var operation = new AsyncOperation();
-            World.PendingLoads.Add((sceneName, mode, operation));
+            World.PendingLoads.Add((sceneName, operation));
             return operation;
         }
     }

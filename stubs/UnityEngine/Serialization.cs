@@ -198,13 +198,6 @@ namespace UnityEngine
         public static string ToJson(object obj, bool prettyPrint = false) =>
             JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
 
-        public static T FromJson<T>(string json)
-        {
-            var obj = (T)Activator.CreateInstance(typeof(T), true);
-            FromJsonOverwrite(json, obj);
-            return obj;
-        }
-
         public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
             JsonConvert.PopulateObject(json, objectToOverwrite, settings);
 

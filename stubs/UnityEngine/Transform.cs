@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum Space
     {
-        World,
         Self
     }
 
@@ -26,8 +25,6 @@ namespace UnityEngine
         }
 
         public Transform root => parentTransform == null ? this : parentTransform.root;
-
-        public int childCount => children.Count;
 
         public Transform GetChild(int index) => children[index];
 
@@ -49,12 +46,6 @@ namespace UnityEngine
         {
             get => m_LocalEuler;
             set => m_LocalEuler = Quaternion.Euler(value).eulerAngles;
-        }
-
-        public Quaternion localRotation
-        {
-            get => Quaternion.Euler(m_LocalEuler);
-            set => m_LocalEuler = value.eulerAngles;
         }
 
         private float WorldAngle => m_LocalEuler.z + (parentTransform == null ? 0 : parentTransform.WorldAngle);

@@ -49,8 +49,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => listeners.Add(call);
 
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-
         public void Invoke()
         {
             foreach (var call in persistentCalls.ToArray())
@@ -71,8 +69,6 @@ namespace UnityEngine.Events
         [NonSerialized] private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
 
         public void Invoke(T0 arg0)
         {

@@ -12,9 +12,7 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
         public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 one => new Vector2(1, 1);
         public static Vector2 right => new Vector2(1, 0);
-        public static Vector2 up => new Vector2(0, 1);
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
@@ -23,8 +21,6 @@ namespace UnityEngine
             t = Mathf.Clamp01(t);
             return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
         }
-
-        public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
@@ -75,8 +71,6 @@ namespace UnityEngine
 
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) =>
             new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
 
@@ -113,8 +107,6 @@ namespace UnityEngine
     public struct Quaternion
     {
         public Vector3 euler;
-
-        public static Quaternion identity => new Quaternion();
 
         public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
 

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -15,8 +14,7 @@ namespace UnityEngine
         public static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
         public static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
-        public static readonly List<(string name, LoadSceneMode mode, AsyncOperation operation)> PendingLoads =
-            new List<(string, LoadSceneMode, AsyncOperation)>();
+        public static readonly List<(string name, AsyncOperation operation)> PendingLoads = new List<(string, AsyncOperation)>();
 
         private static readonly List<Object> tracked = new List<Object>();
         private static readonly List<(Object target, double time)> destroyQueue = new List<(Object, double)>();
@@ -218,17 +216,15 @@ namespace UnityEngine
             }
         }
 
-        public static void LoadScene(string name, LoadSceneMode mode)
+        /// <summary>Destroys every object not kept by DontDestroyOnLoad (the newest first), then builds the scene.</summary>
+        public static void LoadScene(string name)
         {
-            if (mode == LoadSceneMode.Single)
+            foreach (var go in Objects.Where(o => o.transform.parent == null && !o.persistent).Reverse().ToArray())
             {
-                foreach (var go in Objects.Where(o => o.transform.parent == null && !o.persistent).Reverse().ToArray())
-                {
-                    DestroyNow(go);
-                }
-
-                Time.levelLoadTime = Time.time;
+                DestroyNow(go);
             }
+
+            Time.levelLoadTime = Time.time;
 
             if (!Scenes.TryGetValue(name, out var build))
             {
@@ -261,7 +257,7 @@ namespace UnityEngine
             PendingLoads.Clear();
             foreach (var load in loads)
             {
-                LoadScene(load.name, load.mode);
+                LoadScene(load.name);
                 load.operation.isDone = true;
             }
 
