@@ -100,13 +100,13 @@ namespace DropDunkPlayer
             for (var t = text.transform; t != null; t = t.parent)
             {
                 var group = t.GetComponent<CanvasGroup>();
-                if (group != null && group.alpha <= 0f)
+                if (group != null && group.alpha <= 0.01f)
                 {
                     return false;
                 }
             }
 
-            return text.color.a > 0f;
+            return text.color.a > 0.01f;
         }
     }
 }
