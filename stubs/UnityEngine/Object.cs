@@ -122,18 +122,10 @@ namespace UnityEngine
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
 
-            var sourceGo = original as GameObject ?? (original as Component)?.gameObject;
-            if (sourceGo == null)
-            {
-                var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                Serializer.CopyFields(original, copy, new Dictionary<Object, Object>());
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
-
+            var sourceGo = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
             var clone = CreateShell(sourceGo, map);
-            foreach (var pair in map.ToList())
+            foreach (var pair in map)
             {
                 if (pair.Key is Component)
                 {

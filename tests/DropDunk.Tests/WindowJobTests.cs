@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using H.Common;
 using H.Common.Analytics;
 using H.Common.Utils;
@@ -8,7 +7,6 @@ using H.Framework.Config;
 using H.Framework.Utils;
 using H.Games.DropDunk.Code.Core;
 using H.Games.DropDunk.Saves;
-using H.Internal.Windows;
 using H.Internal.Windows.InGameWindows.CurrencyAddAnimation;
 using H.Internal.Windows.RetentionBonus;
 using UnityEngine;

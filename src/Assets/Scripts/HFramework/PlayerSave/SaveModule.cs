@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using Backend;
 using H.Common;
-using H.Framework.Config;
 using H.Internal.Save;
 using UnityEngine;
 
