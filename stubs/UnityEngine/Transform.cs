@@ -72,8 +72,6 @@ namespace UnityEngine
 
         public Vector3 right => Quaternion.Euler(0, 0, WorldAngle) * Vector3.right;
 
-        public Vector3 up => Quaternion.Euler(0, 0, WorldAngle) * Vector3.up;
-
         public Vector3 TransformPoint(Vector3 point) => position + Quaternion.Euler(0, 0, WorldAngle) * Vector3.Scale(lossyScale, point);
 
         public Vector3 InverseTransformPoint(Vector3 point)

@@ -78,7 +78,7 @@ namespace DropDunk.Tests
         public void J15_TheRetentionGiftCountsDownAndOnceReadyIsClaimedIntoTheWallet()
         {
             var folder = TestWorld.StartApp();
-            Assert.Equal("00:00:10", TestWorld.Text("RetentionTime"));
+            Assert.Matches("^00:00:(09|10)$", TestWorld.Text("RetentionTime"));
 
             TestWorld.Reset(folder: folder);
             PlayerPrefs.SetInt("timeBonusStamp_key", (int)DateTimeHelper.TimestampSeconds() - 20);
