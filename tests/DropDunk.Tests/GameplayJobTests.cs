@@ -149,6 +149,7 @@ namespace DropDunk.Tests
             Assert.Null(TestWorld.Find<WindowContinue>());
             Assert.Equal(3, GameMaster.Instance.LivesLeft);
             Assert.Equal(0f, PlayerX);
+            Assert.Equal(1f, TestWorld.Find<GameplayInterfaceController>().GetComponent<CanvasGroup>().alpha);
             Host.Touch(540, 500);
             Assert.True(TestWorld.RunUntil(() => Object.FindObjectsOfType<Ball>().Any(b => b.IsActive), 3f));
         }

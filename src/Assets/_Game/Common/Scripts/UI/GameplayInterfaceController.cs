@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace H.Common
 {
-    /// <summary>The in-game HUD of the gameplay scene: the score and the game's font on its texts.</summary>
+    /// <summary>The in-game HUD of the gameplay scene: the score and the game's font on its texts; it shows again when the game continues.</summary>
     [RequireComponent(typeof(CanvasGroup))]
     public class GameplayInterfaceController : Singleton<GameplayInterfaceController>
     {
@@ -12,6 +12,19 @@ namespace H.Common
 
         private long score;
         private Font gameFont;
+
+        private void Awake()
+        {
+            HCommon.Game.OnGameContinue += Show;
+        }
+
+        private void OnDestroy()
+        {
+            if (!GameController.IsQuitting)
+            {
+                HCommon.Game.OnGameContinue -= Show;
+            }
+        }
 
         public void Create(Font font)
         {
