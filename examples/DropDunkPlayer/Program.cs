@@ -56,10 +56,10 @@ namespace DropDunkPlayer
                     break;
                 case "click":
                     var name = string.Join(" ", words.Skip(1));
-                    var target = Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == name || t.name == name + "(Clone)");
+                    var target = Object.FindObjectsOfType<Transform>().FirstOrDefault(t => (t.name == name || t.name == name + "(Clone)") && !UnderGroup(t, g => !g.blocksRaycasts));
                     if (target == null)
                     {
-                        Console.WriteLine($"No active object called {name}");
+                        Console.WriteLine($"No object called {name} can be clicked");
                         return;
                     }
 
@@ -81,7 +81,7 @@ namespace DropDunkPlayer
 
         private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
-        /// <summary>The open windows, and the text of each active Text that is not faded out or under a hidden canvas group.</summary>
+        /// <summary>The open windows that show, and the text of each active Text that is not faded out or under a hidden canvas group.</summary>
         private static void PrintScreen()
         {
             if (Host.HasQuit)
@@ -89,24 +89,29 @@ namespace DropDunkPlayer
                 return;
             }
 
-            var windows = Object.FindObjectsOfType<Window>().Select(w => w.name.Replace("(Clone)", string.Empty));
+            var windows = Object.FindObjectsOfType<Window>().Where(w => !UnderGroup(w.transform, IsFaded)).Select(w => w.name.Replace("(Clone)", string.Empty));
             Console.WriteLine("[screen] windows: " + string.Join(", ", windows));
             var texts = Object.FindObjectsOfType<Text>().Where(t => t.text.Length > 0 && IsVisible(t)).Select(t => $"{t.name}: {t.text}");
             Console.WriteLine("[screen] texts: " + string.Join(" | ", texts));
         }
 
-        private static bool IsVisible(Text text)
+        private static bool IsVisible(Text text) => text.color.a > 0.01f && !UnderGroup(text.transform, IsFaded);
+
+        private static bool IsFaded(CanvasGroup group) => group.alpha <= 0.01f;
+
+        /// <summary>Whether a CanvasGroup on the object or above it matches: like Unity's raycaster, a click does not reach under one that blocks no raycasts.</summary>
+        private static bool UnderGroup(Transform transform, Func<CanvasGroup, bool> match)
         {
-            for (var t = text.transform; t != null; t = t.parent)
+            for (var t = transform; t != null; t = t.parent)
             {
                 var group = t.GetComponent<CanvasGroup>();
-                if (group != null && group.alpha <= 0.01f)
+                if (group != null && match(group))
                 {
-                    return false;
+                    return true;
                 }
             }
 
-            return text.color.a > 0.01f;
+            return false;
         }
     }
 }

@@ -349,8 +349,8 @@ namespace DropDunkPlayer
 
             var customization = Window<WindowCustomization>("Customization");
             var items = Go("Items", customization.transform);
-            Set(customization, "itemButtonPrefab", prefabs["Prefabs/CustomizationItemButton"].GetComponent<CustomizationItemButton>(), "itemsParent", items.transform);
-            GiftButton(customization.transform);
+            Set(customization, "itemButtonPrefab", prefabs["Prefabs/CustomizationItemButton"].GetComponent<CustomizationItemButton>(), "itemsParent", items.transform,
+                "giftButton", GiftButton(customization.transform));
             CloseButton(customization);
 
             var shop = Window<WindowFade>("InGameShop");
@@ -432,7 +432,7 @@ namespace DropDunkPlayer
             return promo;
         }
 
-        private static void GiftButton(Transform parent)
+        private static GiftButtonController GiftButton(Transform parent)
         {
             var gift = Img("GiftButton", parent, 540, 300);
             var cash = Go("CashBonus", gift.transform);
@@ -443,6 +443,7 @@ namespace DropDunkPlayer
                 "addCurrencyAnim", prefabs["Prefabs/AddCurrencyAnimation"].GetComponent<AddCurrencyAnimation>(),
                 "itemRecieveAnim", prefabs["Prefabs/ItemRecieveAnimation"].GetComponent<ItemRecieveAnimation>());
             Host.Wire(Add<Button>(gift.gameObject).onClick, controller, nameof(GiftButtonController.OnClick));
+            return controller;
         }
 
         private static void Leaderboards(string type)

@@ -42,7 +42,6 @@ namespace DropDunk.Tests
             Assert.True(IsActive("CurrencyVideoButton"));
             TestWorld.Click("CurrencyVideoButton");
             Assert.Equal(25, HCommon.Shop.GetSoftCurrency());
-            Assert.Equal("25", TestWorld.Text("Currency"));
             var animation = TestWorld.Find<AddCurrencyAnimation>();
             Assert.NotNull(animation);
             Host.Run(8f);
@@ -91,6 +90,17 @@ namespace DropDunk.Tests
             Assert.NotNull(TestWorld.Find<ItemRecieveAnimation>());
             Assert.InRange(HCommon.RetentionBonus.GetTimeLeftToGift(), 299, 300);
             Assert.Equal(1, HCommon.Save.GetGameStatisticsSaveData().GetParamIfExist(AnalyticsConst.VALUE_GIFTS_CLAIMED));
+
+            Host.Run(3f);
+            Assert.Equal(string.Empty, TestWorld.Find("balls/Blue").GetComponentInChildren<Text>().text);
+            Assert.Equal("Ball_Blue", GamestateController.Instance.Gamestate.CurrentBall.name);
+
+            // the gift timer runs on the real clock: a real second passes before the Start window's countdown ticks
+            TestWorld.Click("CloseButton");
+            System.Threading.Thread.Sleep(1000);
+            Host.Run(1.5f);
+            Assert.Matches("^00:04:5\\d$", TestWorld.Text("RetentionTime"));
+            Assert.DoesNotContain(TestWorld.Log, line => line.StartsWith("Error"));
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using DG.Tweening;
 using H.Internal.Windows;
 using UnityEngine;
 using UnityEngine.Events;
@@ -22,7 +23,7 @@ namespace H.Framework.Windows
         private readonly List<Window> openWindows = new List<Window>();
         private readonly Dictionary<Window, List<Window>> coveredWindows = new Dictionary<Window, List<Window>>();
 
-        /// <summary>Opens the window after the delay (real time). hideOpen: the open windows are hidden under it until it closes.</summary>
+        /// <summary>Opens the window after the delay (real time). hideOpen: the windows that show are hidden under it until it closes.</summary>
         public void OpenWindow(WindowType type, bool hideOpen = true, float delay = 0f)
         {
             if (delay > 0f)
@@ -39,8 +40,8 @@ namespace H.Framework.Windows
             }
 
             openWindows.RemoveAll(w => w == null);
-            var covered = hideOpen ? openWindows.Where(w => w.gameObject.activeSelf).ToList() : new List<Window>();
-            covered.ForEach(w => w.gameObject.SetActive(false));
+            var covered = hideOpen ? openWindows.Where(w => !coveredWindows.Values.Any(c => c.Contains(w))).ToList() : new List<Window>();
+            covered.ForEach(w => SetShown(w, false));
 
             var window = Instantiate(prefab, GetCanvas());
             openWindows.Add(window);
@@ -90,13 +91,22 @@ namespace H.Framework.Windows
             if (coveredWindows.TryGetValue(window, out covered))
             {
                 coveredWindows.Remove(window);
-                covered.Where(w => w != null).ToList().ForEach(w => w.gameObject.SetActive(true));
+                covered.Where(w => w != null).ToList().ForEach(w => SetShown(w, true));
             }
 
             if (OnWindowClose != null)
             {
                 OnWindowClose(window);
             }
+        }
+
+        /// <summary>A covered window stays active, so that its scripts keep running; its CanvasGroup hides it.</summary>
+        private static void SetShown(Window window, bool isShown)
+        {
+            var canvasGroup = window.GetComponent<CanvasGroup>();
+            canvasGroup.DOKill();
+            canvasGroup.alpha = isShown ? 1f : 0f;
+            canvasGroup.blocksRaycasts = isShown;
         }
 
         private Transform GetCanvas()

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using H.Framework;
+using H.Internal.RetentionBonus;
 using UnityEngine;
 
 namespace H.Internal.Windows
@@ -9,6 +10,7 @@ namespace H.Internal.Windows
     {
         [SerializeField] private CustomizationItemButton itemButtonPrefab;
         [SerializeField] private Transform itemsParent;
+        [SerializeField] private GiftButtonController giftButton;
 
         private readonly List<CustomizationItemButton> itemButtons = new List<CustomizationItemButton>();
 
@@ -25,6 +27,8 @@ namespace H.Internal.Windows
                 }
             }
 
+            giftButton.OnClaimGift += itemID => Refresh();
+            giftButton.OnItemReciviedEnd += itemID => itemButtons.Find(button => button.name.EndsWith("/" + itemID)).OnClick();
             Refresh();
         }
 
