@@ -14,7 +14,6 @@ namespace DG.Tweening
         Unset,
         Linear,
         InSine,
-        OutQuad,
         OutBack,
         InBounce,
         InQuint,

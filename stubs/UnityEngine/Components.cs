@@ -52,12 +52,6 @@ namespace UnityEngine
     {
         [NonSerialized] private readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 
-        public Color color
-        {
-            get => GetColor("_Color");
-            set => SetColor("_Color", value);
-        }
-
         public Color GetColor(string name) => properties.TryGetValue(name, out var value) ? (Color)value : Color.white;
 
         public void SetColor(string name, Color value) => properties[name] = value;

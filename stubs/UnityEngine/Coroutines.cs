@@ -9,17 +9,9 @@ namespace UnityEngine
     {
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-
-        public object Current => null;
-
-        public bool MoveNext() => keepWaiting;
-
-        public void Reset()
-        {
-        }
     }
 
     public sealed class WaitForSeconds : YieldInstruction
@@ -88,7 +80,7 @@ namespace UnityEngine
                 }
 
                 var current = top.Current;
-                if (current is IEnumerator nested && !(current is CustomYieldInstruction))
+                if (current is IEnumerator nested)
                 {
                     stack.Push(nested);
                     continue;

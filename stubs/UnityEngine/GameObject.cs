@@ -170,8 +170,6 @@ namespace UnityEngine
 
         public Transform transform => owner.transform;
 
-        public string tag => owner.tag;
-
         public override string name
         {
             get => owner.name;

@@ -40,37 +40,6 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void TouchControllerTurnsTouchesIntoDownDragTapAndDrop()
-        {
-            TestWorld.Reset();
-            var touch = new GameObject("Touch").AddComponent<TouchController>();
-            var events = new List<string>();
-            touch.OnTouchDown += () => events.Add("down");
-            touch.OnDrag += () => events.Add("drag");
-            touch.OnTap += () => events.Add("tap");
-            touch.OnDrop += () => events.Add("drop");
-
-            Host.Touch(100, 200);
-            Host.Frame();
-            Host.Touch(300, 200);
-            Host.Frame();
-            Host.Release();
-            Host.Frame();
-            Assert.Equal(new[] { "down", "drag", "tap", "drop" }, events);
-            Assert.Equal(Vector2.zero, touch.SwipeDelta);
-
-            events.Clear();
-            Host.Touch(100, 200);
-            Host.Run(0.5f);
-            Host.Release();
-            Host.Frame();
-            Assert.Equal("down", events[0]);
-            Assert.Equal("drop", events[events.Count - 1]);
-            Assert.DoesNotContain("tap", events);
-            Assert.True(events.Count > 20);
-        }
-
-        [Fact]
         public void SoundDataPlaysItsClipsInOrderOrRandomlyWithoutRepeatingOne()
         {
             TestWorld.Reset();

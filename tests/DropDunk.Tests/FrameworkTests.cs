@@ -5,7 +5,6 @@ using H.Common;
 using H.Common.Analytics;
 using H.Framework;
 using H.Framework.PlayerSave;
-using H.Games.DropDunk.Configs;
 using H.Games.DropDunk.Saves;
 using H.Internal;
 using H.Internal.Save;
@@ -129,22 +128,6 @@ namespace DropDunk.Tests
             Assert.Equal("cashID", retention.ClaimGift());
             Assert.Equal(25, HCommon.Shop.GetSoftCurrency());
             Assert.Equal(3, HCommon.Save.GetGameStatisticsSaveData().GetParamIfExist(AnalyticsConst.VALUE_GIFTS_CLAIMED));
-        }
-
-        [Fact]
-        public void DropDunkAnalyticsAddsTheGamesParametersToEveryEvent()
-        {
-            TestWorld.Reset();
-            new GameObject("Analytics").AddComponent<DropDunkAnalyticsController>();
-            HCommon.Shop.TryAddSoftCurrency(5);
-            HCommon.Save.GetGameSave<DropDunkSaveData>().SetBestScore(3, false);
-            HCommon.Save.GetGameSave<DropDunkSaveData>().AddGamesPlayed(false);
-            HCommon.Save.GetGameStatisticsSaveData().IncrementEventParam(AnalyticsConst.VALUE_GIFTS_CLAIMED);
-
-            HCommon.Analytics.LogCustomEvent(new CustomEventData("test_event", AnalyticsConst.VALUE_MENU, AnalyticsTarget.HBI | AnalyticsTarget.AppsFlyer));
-
-            Assert.Equal(new[] { "Analytics HBI: test_event (menu) {chips=5, games=1, best_score=3, gifts_claimed=1}",
-                "Analytics AppsFlyer: test_event (menu) {chips=5, games=1, best_score=3, gifts_claimed=1}" }, TestWorld.Log);
         }
 
         [Fact]

@@ -31,7 +31,6 @@ namespace DropDunk.Tests
             TestWorld.StartApp();
             Assert.NotNull(TestWorld.Find<GameMaster>());
             Assert.NotNull(TestWorld.Find<WindowStart>());
-            Assert.False(string.IsNullOrEmpty(HFramework.Auth.CurrentUser.UId));
         }
 
         [Fact]

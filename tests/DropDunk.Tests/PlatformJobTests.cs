@@ -105,13 +105,14 @@ namespace DropDunk.Tests
         public void TheAgeRangeCategoryFollowsTheMinimumAge()
         {
             TestWorld.StartApp();
+            var social = TestWorld.Find<SocialController>();
             var minAge = FB.Profile.MinAge;
             try
             {
                 foreach (var (age, category) in new[] { (13, "teen"), (18, "young_adult"), (21, "adult") })
                 {
                     FB.Profile.MinAge = age;
-                    HCommon.Social.FetchProfileAgeRange();
+                    social.FetchProfileAgeRange();
                     Assert.EndsWith($"{{age_range={category}, chips=0, games=0, best_score=0}}", TestWorld.Log.Last());
                 }
             }
@@ -126,7 +127,7 @@ namespace DropDunk.Tests
         {
             var folder = TestWorld.StartGame();
             HCommon.Shop.TryAddSoftCurrency(7);
-            HCommon.Windows.OnVanityItemButtonClick("pipes", "Green");
+            HCommon.Windows.OnVanityItemButtonClick("pipes", "Red");
             GameMaster.Instance.Score(3);
             for (var life = 0; life < 3; life++)
             {
@@ -145,7 +146,7 @@ namespace DropDunk.Tests
             Assert.Equal(3, save.GetBestScore());
             Assert.Equal(1, save.GetGamesPlayed());
             Assert.Equal(7, HCommon.Shop.GetSoftCurrency());
-            Assert.Equal("Green", save.CurrentPipeId);
+            Assert.Equal("Red", save.CurrentPipeId);
         }
 
         [Fact]

@@ -7,13 +7,5 @@ namespace H.Common
         UnityAction<string> OnFBNameFetched { get; set; }
         UnityAction<string> OnFBPictureFetched { get; set; }
         UnityAction<bool> OnLogInFBCompleted { get; set; }
-        UnityAction OnSignOut { get; set; }
-
-        void LogInFacebook();
-        void LogOutFacebook();
-        bool IsFBLoggedIn();
-        void FetchProfilePicture();
-        void FetchProfileName();
-        void FetchProfileAgeRange();
     }
 }
