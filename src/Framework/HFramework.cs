@@ -7,7 +7,6 @@ using H.Framework.Windows;
 
 namespace H.Framework
 {
-    /// <summary>The framework's modules; those also under HCommon are the same modules.</summary>
     public static class HFramework
     {
         private static AuthModule auth;

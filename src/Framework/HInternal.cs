@@ -6,7 +6,6 @@ using H.Internal.Avatars;
 
 namespace H.Internal
 {
-    /// <summary>The framework's internal modules; the same modules as under HCommon.</summary>
     public static class HInternal
     {
         private static AvatarsModule avatars;

@@ -41,7 +41,6 @@ namespace H.Internal.Avatars
             return sprite;
         }
 
-        /// <summary>localOnly: the profile is saved on the device only, not uploaded.</summary>
         public void SetCurrentAvatar(string url, bool localOnly)
         {
             var profile = HCommon.Save.GetProfile();

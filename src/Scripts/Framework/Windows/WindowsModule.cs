@@ -55,7 +55,6 @@ namespace H.Framework.Windows
             OpenWindow(type, hideOpen);
         }
 
-        /// <summary>The open window of the type, or null.</summary>
         public T GetWindow<T>() where T : Window
         {
             return openWindows.OfType<T>().FirstOrDefault(w => w != null);

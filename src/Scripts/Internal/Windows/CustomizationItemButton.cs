@@ -8,7 +8,6 @@ using UnityEngine.UI;
 
 namespace H.Internal.Windows
 {
-    /// <summary>A vanity item of the customization window: bought with soft currency when not owned, then picked.</summary>
     public class CustomizationItemButton : MonoBehaviour
     {
         [SerializeField] private Image icon;

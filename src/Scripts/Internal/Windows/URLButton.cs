@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 namespace H.Internal.Windows
 {
-    /// <summary>A button with a picture that opens its URL.</summary>
     public class URLButton : MonoBehaviour
     {
         [SerializeField] private Image image;

@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace H.Internal.Windows
 {
-    /// <summary>One avatar button for each built-in avatar; the current one is framed.</summary>
     public class WindowAvatars : WindowFade
     {
         [SerializeField] private AvatarButton avatarButtonPrefab;

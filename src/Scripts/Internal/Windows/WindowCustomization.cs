@@ -5,7 +5,6 @@ using UnityEngine;
 
 namespace H.Internal.Windows
 {
-    /// <summary>One item button for each vanity item of the current game's shop.</summary>
     public class WindowCustomization : WindowFade
     {
         [SerializeField] private CustomizationItemButton itemButtonPrefab;

@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace H.Internal.Windows
 {
-    /// <summary>A window whose CanvasGroup fades in when shown and out before it is destroyed.</summary>
     [RequireComponent(typeof(CanvasGroup))]
     public class WindowFade : Window
     {

@@ -120,7 +120,6 @@ namespace H.Framework.PlayerSave
             }
         }
 
-        /// <summary>Forgets the saves in memory: they are read again for the current user.</summary>
         public void ForgetSaves()
         {
             saves.Clear();

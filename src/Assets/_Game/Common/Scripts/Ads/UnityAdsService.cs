@@ -5,7 +5,6 @@ using UnityEngine.Events;
 
 namespace H.Framework.Ads
 {
-    /// <summary>Ads of Unity Ads, one placement per ad type.</summary>
     public class UnityAdsService : MonoBehaviour, IAdsService
     {
         private const string GAME_ID = "DropDunk";

@@ -4,7 +4,6 @@ using UnityEngine.Events;
 
 namespace H.Framework.Ads
 {
-    /// <summary>Ads of the Vungle SDK, one placement per ad type.</summary>
     public class VungleAdsService : MonoBehaviour, IAdsService
     {
         private const string APP_ID = "DropDunk";

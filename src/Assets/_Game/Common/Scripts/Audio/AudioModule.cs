@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace H.Common
 {
-    /// <summary>Plays sound effects on a few audio sources taken in turn.</summary>
     public class AudioModule : MonoBehaviour
     {
         private const int SOURCES_COUNT = 8;

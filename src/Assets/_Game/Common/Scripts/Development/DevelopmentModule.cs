@@ -6,7 +6,6 @@ namespace H.Common
 {
     public class DevelopmentModule : MonoBehaviour
     {
-        /// <summary>A button of the developer console, running the action.</summary>
         public void AddDevelopmentButton(string title, UnityAction action)
         {
             DeveloperConsoleController.GetInstance().customActions[title] = action;

@@ -7,7 +7,6 @@ using UnityEngine.Events;
 
 namespace H.Common
 {
-    /// <summary>The game flow: start, gameplay, pause, restart and end, announced to the game's listeners.</summary>
     public class GameController : MonoBehaviour
     {
         public static bool IsQuitting { get; private set; }

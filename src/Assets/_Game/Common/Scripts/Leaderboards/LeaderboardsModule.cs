@@ -5,7 +5,6 @@ using UnityEngine;
 
 namespace H.Common
 {
-    /// <summary>The player's scores and name on the studio's leaderboard server, one board per game.</summary>
     public class LeaderboardsModule : MonoBehaviour
     {
         private void Awake()

@@ -5,7 +5,6 @@ using UnityEngine.Events;
 
 namespace H.Common
 {
-    /// <summary>The soft currency and vanity items of the current game's wallet.</summary>
     public class ShopModule : MonoBehaviour
     {
         public UnityAction<long> OnSoftCurrencyUpdate;
@@ -48,7 +47,6 @@ namespace H.Common
             return HCommon.Config.GetGameConfig().EconomyConfig.VanityShop;
         }
 
-        /// <summary>True when an item not owned yet costs no more than the balance.</summary>
         public bool CanBuyAnyItem()
         {
             var wallet = HCommon.Save.GetGameWallet();

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 
 namespace H.Common
 {
-    /// <summary>The in-game HUD of the gameplay scene: the score and the game's font on its texts; it shows again when the game continues.</summary>
     [RequireComponent(typeof(CanvasGroup))]
     public class GameplayInterfaceController : Singleton<GameplayInterfaceController>
     {

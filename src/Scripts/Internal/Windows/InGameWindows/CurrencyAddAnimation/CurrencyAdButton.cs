@@ -8,7 +8,6 @@ using UnityEngine.Events;
 
 namespace H.Internal.Windows.InGameWindows.CurrencyAddAnimation
 {
-    /// <summary>The result window's button for a currency video: a finished video adds the config's currency, with the coins animation.</summary>
     public class CurrencyAdButton : MonoBehaviour
     {
         private UnityAction onHidden;
