@@ -100,7 +100,7 @@ namespace DropDunkPlayer
         private static bool IsFaded(CanvasGroup group) => group.alpha <= 0.01f;
 
         /// <summary>Whether a CanvasGroup on the object or above it matches: like Unity's raycaster, a click does not reach under one that blocks no raycasts.</summary>
-        private static bool UnderGroup(Transform transform, Func<CanvasGroup, bool> match)
+        public static bool UnderGroup(Transform transform, Func<CanvasGroup, bool> match)
         {
             for (var t = transform; t != null; t = t.parent)
             {

@@ -55,21 +55,7 @@ namespace DropDunk.Tests
 
         /// <summary>The active object of that name (a clone's name too) that a click reaches, as the player picks it.</summary>
         public static GameObject Find(string name) =>
-            Object.FindObjectsOfType<Transform>().FirstOrDefault(t => (t.name == name || t.name == name + "(Clone)") && TakesClicks(t))?.gameObject;
-
-        private static bool TakesClicks(Transform transform)
-        {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var group = t.GetComponent<CanvasGroup>();
-                if (group != null && !group.blocksRaycasts)
-                {
-                    return false;
-                }
-            }
-
-            return true;
-        }
+            Object.FindObjectsOfType<Transform>().FirstOrDefault(t => (t.name == name || t.name == name + "(Clone)") && !Program.UnderGroup(t, g => !g.blocksRaycasts))?.gameObject;
 
         public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
