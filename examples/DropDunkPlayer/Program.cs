@@ -56,7 +56,7 @@ namespace DropDunkPlayer
                     break;
                 case "click":
                     var name = string.Join(" ", words.Skip(1));
-                    var target = Object.FindObjectsOfType<Transform>().FirstOrDefault(t => (t.name == name || t.name == name + "(Clone)") && !UnderGroup(t, g => !g.blocksRaycasts));
+                    var target = FindClickable(name);
                     if (target == null)
                     {
                         Console.WriteLine($"No object called {name} can be clicked");
@@ -79,6 +79,10 @@ namespace DropDunkPlayer
             Host.Frame();
         }
 
+        /// <summary>The active object of that name (a clone's name too) that a click reaches.</summary>
+        public static Transform FindClickable(string name) =>
+            Object.FindObjectsOfType<Transform>().FirstOrDefault(t => (t.name == name || t.name == name + "(Clone)") && !UnderGroup(t, g => !g.blocksRaycasts));
+
         private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
         /// <summary>The open windows that show, and the text of each active Text that is not faded out or under a hidden canvas group.</summary>
@@ -100,7 +104,7 @@ namespace DropDunkPlayer
         private static bool IsFaded(CanvasGroup group) => group.alpha <= 0.01f;
 
         /// <summary>Whether a CanvasGroup on the object or above it matches: like Unity's raycaster, a click does not reach under one that blocks no raycasts.</summary>
-        public static bool UnderGroup(Transform transform, Func<CanvasGroup, bool> match)
+        private static bool UnderGroup(Transform transform, Func<CanvasGroup, bool> match)
         {
             for (var t = transform; t != null; t = t.parent)
             {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using DropDunkPlayer;
 using UnityEngine;
@@ -54,8 +53,7 @@ namespace DropDunk.Tests
         }
 
         /// <summary>The active object of that name (a clone's name too) that a click reaches, as the player picks it.</summary>
-        public static GameObject Find(string name) =>
-            Object.FindObjectsOfType<Transform>().FirstOrDefault(t => (t.name == name || t.name == name + "(Clone)") && !Program.UnderGroup(t, g => !g.blocksRaycasts))?.gameObject;
+        public static GameObject Find(string name) => Program.FindClickable(name)?.gameObject;
 
         public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
