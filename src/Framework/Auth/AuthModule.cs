@@ -43,7 +43,6 @@ namespace H.Framework
             }
         }
 
-        /// <summary>This device's own id: the anonymous uid.</summary>
         public string DeviceId
         {
             get
@@ -59,7 +58,6 @@ namespace H.Framework
 
         public bool IsFBAuthenticated => FB.IsLoggedIn;
 
-        /// <summary>Signs in the user of the last run: the Facebook account while it stays logged in, else the anonymous uid.</summary>
         public void SignIn()
         {
             currentUser = new AuthUser(FB.IsLoggedIn ? FACEBOOK_UID_PREFIX + AccessToken.CurrentAccessToken.UserId : DeviceId);

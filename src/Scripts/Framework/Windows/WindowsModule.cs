@@ -82,7 +82,6 @@ namespace H.Framework.Windows
             OpenWindow(WindowType.Avatars);
         }
 
-        /// <summary>A window closed: the windows it hid show again.</summary>
         public void OnWindowClosed(Window window)
         {
             openWindows.Remove(window);

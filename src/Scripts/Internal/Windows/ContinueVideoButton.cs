@@ -6,7 +6,6 @@ using UnityEngine;
 
 namespace H.Internal.Windows
 {
-    /// <summary>The continue window's buttons: a finished rewarded video continues the game; "no thanks" loses it.</summary>
     public class ContinueVideoButton : MonoBehaviour
     {
         [UsedImplicitly]

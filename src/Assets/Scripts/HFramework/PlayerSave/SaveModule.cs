@@ -107,7 +107,6 @@ namespace H.Framework.PlayerSave
             Save(settings, SettingsSavePathBuilder.BuildSystemSettingsPath(Uid), localOnly);
         }
 
-        /// <summary>The user changed: the saves in memory become the new user's, merged with the new user's cloud copies.</summary>
         public void MoveSavesTo(string oldUid, string newUid)
         {
             var moved = saves.ToList();

@@ -12,7 +12,6 @@ namespace H.Framework.Config
 
         public List<GameInfo> GamesInfo => gamesInfo;
 
-        /// <summary>The built-in avatars: sprite names under Resources "Avatars/".</summary>
         public List<string> BuildInAvatars => buildInAvatars;
 
         [Serializable]

@@ -30,7 +30,6 @@ namespace H.Common.Analytics
         {
         }
 
-        /// <summary>Keeps one controller of the kind: a later one destroys itself.</summary>
         protected void CheckForOtherInstances<T>() where T : BaseAnalyticsController
         {
             if (FindObjectsOfType<T>().Any(other => other != this))

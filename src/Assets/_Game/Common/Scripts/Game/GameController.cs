@@ -75,7 +75,6 @@ namespace H.Common
             }
         }
 
-        /// <summary>The game is lost: Continue once a game while a rewarded ad is ready, else the death interstitial and Result.</summary>
         public void GameLost()
         {
             if (!isContinueOffered && HFramework.Ads.IsAdReady(AdType.Rewarded))
