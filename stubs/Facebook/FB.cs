@@ -17,6 +17,8 @@ namespace Facebook.Unity
     public interface IResult
     {
         string RawResult { get; }
+
+        string Error { get; }
     }
 
     public interface IGraphResult : IResult
@@ -68,9 +70,15 @@ namespace Facebook.Unity
             PlayerPrefs.DeleteKey(TokenKey);
         }
 
-        /// <summary>Answers the fields the query asks for (id, name, picture, age_range) from the local profile.</summary>
+        /// <summary>Answers the fields the query asks for (id, name, picture, age_range) from the local profile; fails when nobody is signed in.</summary>
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
         {
+            if (!IsLoggedIn)
+            {
+                callback?.Invoke(new Result(JsonSerializer.Serialize(new { error = new { message = NoTokenError } }), null, NoTokenError));
+                return;
+            }
+
             var fields = query.Contains("fields=") ? query.Substring(query.IndexOf("fields=") + 7).Split(',') : new string[0];
             var answer = new Dictionary<string, object> { ["id"] = Profile.Id };
             foreach (var field in fields.Select(f => f.Split('.')[0]))
@@ -92,16 +100,20 @@ namespace Facebook.Unity
             callback?.Invoke(new Result(JsonSerializer.Serialize(answer), null));
         }
 
+        private const string NoTokenError = "no user is signed in";
+
         private class Result : IGraphResult, ILoginResult
         {
-            public Result(string raw, AccessToken token)
+            public Result(string raw, AccessToken token, string error = null)
             {
                 RawResult = raw;
                 AccessToken = token;
+                Error = error;
             }
 
             public string RawResult { get; }
             public AccessToken AccessToken { get; }
+            public string Error { get; }
         }
     }
 

@@ -188,6 +188,11 @@ namespace UnityEngine.UI
         }
     }
 
+    /// <summary>Lets a canvas's graphics receive clicks; no raycast is computed here.</summary>
+    public class GraphicRaycaster : Behaviour
+    {
+    }
+
     public class Image : Graphic
     {
         [SerializeField] private Sprite m_Sprite;

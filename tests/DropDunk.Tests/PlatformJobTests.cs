@@ -3,6 +3,7 @@ using System.Linq;
 using Backend;
 using Facebook.Unity;
 using H.Common;
+using H.Common.Analytics;
 using H.Framework;
 using H.Framework.PlayerSave;
 using H.Framework.Windows;
@@ -80,8 +81,9 @@ namespace DropDunk.Tests
         [Fact]
         public void J20_FacebookSignInFetchesTheProfileGivesTheBonusOnceAndMergesTheAccountsSaves()
         {
-            TestWorld.StartApp();
+            var folder = TestWorld.StartApp();
             var anonymous = HFramework.Auth.CurrentUser.UId;
+            HCommon.Save.GetGameStatisticsSaveData().IncrementEventParam(AnalyticsConst.VALUE_GIFTS_CLAIMED);
             CloudSaveServer.Upload("playerSaves/fb_1000000001/games/DropDunk/save", "{\"bestScore\":42}");
             TestWorld.Click("SettingsButton");
             TestWorld.Click("FacebookLogInButton");
@@ -99,13 +101,24 @@ namespace DropDunk.Tests
             Assert.False(FB.IsLoggedIn);
             TestWorld.Click("FacebookLogInButton");
             Assert.Equal(50, HCommon.Shop.GetSoftCurrency());
+
+            // the saves moved to the account are kept when it has no cloud copy of them
+            TestWorld.StartApp(folder: folder);
+            Assert.Equal("fb_1000000001", HFramework.Auth.CurrentUser.UId);
+            Assert.Equal(1, HCommon.Save.GetGameStatisticsSaveData().GetParamIfExist(AnalyticsConst.VALUE_GIFTS_CLAIMED));
         }
 
         [Fact]
-        public void TheAgeRangeCategoryFollowsTheMinimumAge()
+        public void TheAgeRangeCategoryFollowsTheMinimumAgeAndAFailedProfileRequestIsIgnored()
         {
             TestWorld.StartApp();
             var social = TestWorld.Find<SocialController>();
+            social.FetchProfileName();
+            social.FetchProfilePicture();
+            social.FetchProfileAgeRange();
+            Assert.DoesNotContain(TestWorld.Log, line => line.Contains("fb_connect_age_range"));
+
+            FB.LogInWithReadPermissions(new[] { "public_profile" }, null);
             var minAge = FB.Profile.MinAge;
             try
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using H.Framework.Utils;
 using H.Internal.Save;
 using UnityEngine;
@@ -24,6 +25,17 @@ namespace DropDunk.Tests
             Assert.Equal("03/04/2026 05:06:07", DateTimeParser.DateToString(date));
             Assert.Equal(date, DateTimeParser.StringToDate(DateTimeParser.DateToString(date)));
             Assert.True((DateTime.Now - DateTimeParser.StringToDate("not a date")).Duration() < TimeSpan.FromMinutes(1));
+
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+                Assert.Equal(date, DateTimeParser.StringToDate(DateTimeParser.DateToString(date)));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

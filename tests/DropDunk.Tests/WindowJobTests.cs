@@ -71,6 +71,13 @@ namespace DropDunk.Tests
             TestWorld.StartApp(folder: folder);
             Assert.Equal("Ball_Blue", GamestateController.Instance.Gamestate.CurrentBall.name);
             Assert.False(IsActive("AvailableMark"));
+
+            // the mark shows again once a purchase leaves an item affordable
+            HCommon.Shop.TryAddSoftCurrency(80);
+            TestWorld.Click("CustomizeButton");
+            TestWorld.Click("balls/Purple");
+            TestWorld.Click("CloseButton");
+            Assert.True(IsActive("AvailableMark"));
         }
 
         [Fact]

@@ -76,7 +76,7 @@ namespace H.Framework
                 return;
             }
 
-            var oldUid = CurrentUser.UId;
+            var oldUid = currentUser == null ? DeviceId : currentUser.UId;
             currentUser = new AuthUser(FACEBOOK_UID_PREFIX + result.AccessToken.UserId);
             HCommon.Save.MoveSavesTo(oldUid, currentUser.UId);
 

@@ -9,7 +9,7 @@ namespace H.Internal.Save
 
         public static string DateToString(DateTime dateTime)
         {
-            return dateTime.ToString(TIME_FORMAT_PATTERN);
+            return dateTime.ToString(TIME_FORMAT_PATTERN, CultureInfo.InvariantCulture);
         }
 
         public static DateTime StringToDate(string parsetDateTime)

@@ -10,7 +10,7 @@ namespace H.Internal.Windows
     {
         protected override GameHubConfig.GameInfo GetElement(int index, List<GameHubConfig.GameInfo> gamesList)
         {
-            var previousElement = gamesList.GetRange(0, index)
+            var previousElement = gamesList.GetRange(0, Mathf.Max(0, index))
                 .LastOrDefault(q => IsInstalledAndUnlocked(q));
 
             if (previousElement != null) return previousElement;

@@ -5,6 +5,7 @@ using DG.Tweening;
 using H.Internal.Windows;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace H.Framework.Windows
 {
@@ -113,6 +114,7 @@ namespace H.Framework.Windows
             if (canvas == null)
             {
                 canvas = new GameObject(WINDOWS_CANVAS).AddComponent<Canvas>();
+                canvas.gameObject.AddComponent<GraphicRaycaster>();
             }
 
             return canvas.transform;

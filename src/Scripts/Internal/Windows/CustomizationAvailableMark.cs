@@ -17,12 +17,12 @@ namespace H.Internal.Windows
             gameObject.SetActive(isAvailable);
         }
 
-        private void OnEnable()
+        private void Awake()
         {
             HCommon.Game.OnCustomizationBought += ShowWhenAvailable;
         }
         
-        private void OnDisable()
+        private void OnDestroy()
         {
             HCommon.Game.OnCustomizationBought -= ShowWhenAvailable;
         }

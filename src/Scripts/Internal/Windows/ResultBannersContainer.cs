@@ -27,6 +27,7 @@ namespace H.Internal.Windows
             if (!Config.resultBannerEnabled)
             {
                 gameObject.SetActive(false);
+                return;
             }
             bool currencyAdShown = TryShowCurrency();
 

@@ -115,6 +115,7 @@ namespace H.Framework.PlayerSave
             {
                 var path = save.Key.Replace($"playerSaves/{oldUid}/", $"playerSaves/{newUid}/");
                 saves[path] = save.Value;
+                Save(save.Value, path, true);
                 MergeWithCloud(save.Value, path);
             }
         }

@@ -29,7 +29,7 @@ namespace H.Framework.Windows.Shaders
                 {
                     uvRanges.x = uv0.x;
                 }
-                else if (uv0.x > uvRanges.z)
+                if (uv0.x > uvRanges.z)
                 {
                     uvRanges.z = uv0.x;
                 }
@@ -38,7 +38,7 @@ namespace H.Framework.Windows.Shaders
                 {
                     uvRanges.y = uv0.y;
                 }
-                else if (uv0.y > uvRanges.w)
+                if (uv0.y > uvRanges.w)
                 {
                     uvRanges.w = uv0.y;
                 }

@@ -92,6 +92,8 @@ namespace H.Common
 
         void OnFBGetPicture(IGraphResult result)
         {
+            if (!string.IsNullOrEmpty(result.Error)) return;
+
             var resultData = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
             resultData = resultData["picture"] as Dictionary<string, object>;
             resultData = resultData["data"] as Dictionary<string, object>;
@@ -103,6 +105,8 @@ namespace H.Common
 
         void OnFBGetName(IGraphResult result)
         {
+            if (!string.IsNullOrEmpty(result.Error)) return;
+
             var resultData = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
 
             if (onFBNameFetched != null) onFBNameFetched(resultData["name"].ToString());
@@ -110,9 +114,11 @@ namespace H.Common
 
         void OnFBGetAgeRange(IGraphResult result)
         {
+            if (!string.IsNullOrEmpty(result.Error)) return;
+
             var resultData = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
             var ageRange = resultData["age_range"] as Dictionary<string, object>;
-            int minAge = int.Parse(ageRange["min"].ToString());
+            int minAge = ageRange.ContainsKey("min") ? int.Parse(ageRange["min"].ToString()) : 0;
             string ageRangeCategory = TEEN;
             if (minAge >= 18)
                 ageRangeCategory = YOUNG_ADULT;
