@@ -54,7 +54,7 @@ namespace H.Games.DropDunk.Code.Gameplay {
             if (DropDunkSingleton<TouchController>.Instance != null) {
                 DropDunkSingleton<TouchController>.Instance.OnDrag -= OnDrag;
             }
-            if (DropDunkSingleton<GameMaster>.Instance != null) {
+            if (DropDunkSingleton<GamestateController>.Instance != null) {
                 DropDunkSingleton<GamestateController>.Instance.OnPlayerChanged -= ChangePlayerSprite;
             }
             if (!GameController.IsQuitting) {

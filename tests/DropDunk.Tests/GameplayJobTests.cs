@@ -133,6 +133,7 @@ namespace DropDunk.Tests
             Assert.NotNull(TestWorld.Find<WindowContinue>());
             Assert.Equal(2, HCommon.Save.GetGameSave<DropDunkSaveData>().GetBestScore());
             Assert.Equal(2, Backend.LeaderboardServer.GetBestScore("DropDunk", HFramework.Auth.CurrentUser.UId));
+            Assert.True(GamestateController.Instance.TrySetBestScore(3));
         }
 
         [Fact]

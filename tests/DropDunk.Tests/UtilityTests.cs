@@ -1,8 +1,10 @@
 using System;
 using System.Globalization;
 using H.Framework.Utils;
+using H.Games.DropDunk.Code.Extensions;
 using H.Internal.Save;
 using UnityEngine;
+using UnityStandIn;
 using Xunit;
 
 namespace DropDunk.Tests
@@ -16,6 +18,17 @@ namespace DropDunk.Tests
             Assert.Equal(new Color(0f, 0f, 1f, 128 / 255f), ColorHex.HexToColor("0x0000FF80"));
             Assert.Equal("FF8000FF", ColorHex.ColorToHex(ColorHex.HexToColor("FF8000")));
             Assert.Equal(new Color(), ColorHex.HexToColor(""));
+        }
+
+        [Fact]
+        public void IsDestroyedTellsADestroyedObject()
+        {
+            TestWorld.Reset();
+            var gameObject = new GameObject("Target");
+            Assert.False(gameObject.IsDestroyed());
+            UnityEngine.Object.Destroy(gameObject);
+            Host.Frame();
+            Assert.True(gameObject.IsDestroyed());
         }
 
         [Fact]

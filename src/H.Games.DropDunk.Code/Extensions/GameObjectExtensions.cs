@@ -6,7 +6,7 @@ namespace H.Games.DropDunk.Code.Extensions
     {
         public static bool IsDestroyed(this object obj)
         {
-            return obj == null && !ReferenceEquals(obj, null);
+            return obj is Object unityObject && unityObject == null;
         }
 
         public static void Deactivate(this GameObject go)

@@ -10,7 +10,7 @@ namespace H.Games.DropDunk.Code.Extensions
                 return;
 
             var position = Camera.main.ScreenToWorldPoint(new Vector3(offset, 0));
-            transform.position = new Vector3(position.x, transform.position.y);
+            transform.position = new Vector3(position.x, transform.position.y, transform.position.z);
         }
 
         public static void SnapRight(this Transform transform, float offset = 0.0f)
@@ -19,7 +19,7 @@ namespace H.Games.DropDunk.Code.Extensions
                 return;
 
             var position = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width - offset, 0));
-            transform.position = new Vector3(position.x, transform.position.y);
+            transform.position = new Vector3(position.x, transform.position.y, transform.position.z);
         }
 
         public static void SnapTop(this Transform transform, float offset = 0.0f)
@@ -28,7 +28,7 @@ namespace H.Games.DropDunk.Code.Extensions
                 return;
 
             var position = Camera.main.ScreenToWorldPoint(new Vector3(0f, Screen.height - offset));
-            transform.position = new Vector3(transform.position.x, position.y);
+            transform.position = new Vector3(transform.position.x, position.y, transform.position.z);
         }
 
         public static void SnapTopLeft(this Transform transform, Vector2 offset)

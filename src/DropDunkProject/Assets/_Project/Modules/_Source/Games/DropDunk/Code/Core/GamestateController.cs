@@ -50,6 +50,7 @@ namespace H.Games.DropDunk.Code.Core
                 currentGamestate.SetBestScore(score, true);
                 Save(currentGamestate);
                 HCommon.Leaderboards.SetScoreDefault(score);
+                return true;
             }
 
 

@@ -54,7 +54,7 @@ namespace H.Games.DropDunk.Code.Core
 			if (clips.Count <= 0)
 				return null;
 
-			currentClip = currentClip + UnityEngine.Random.Range(1, clips.Count - 1);
+			currentClip = currentClip + UnityEngine.Random.Range(1, clips.Count);
 			currentClip = currentClip % clips.Count;
 			return clips[currentClip];
 		}
