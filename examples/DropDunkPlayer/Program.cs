@@ -15,6 +15,8 @@ namespace DropDunkPlayer
     /// </summary>
     public static class Program
     {
+        private const string Usage = "Commands: wait S | touch X Y | release | click NAME | key K | quit";
+
         public static int Main(string[] args)
         {
             Host.Reset(args.Length > 0 ? args[0] : "PlayerData");
@@ -33,7 +35,16 @@ namespace DropDunkPlayer
                 }
 
                 Console.WriteLine("> " + line);
-                Run(words);
+                try
+                {
+                    Run(words);
+                }
+                catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+                {
+                    // a missing or unreadable argument: the command is not run
+                    Console.WriteLine(Usage);
+                }
+
                 PrintScreen();
             }
 
@@ -72,7 +83,7 @@ namespace DropDunkPlayer
                     Host.Quit();
                     return;
                 default:
-                    Console.WriteLine("Commands: wait S | touch X Y | release | click NAME | key K | quit");
+                    Console.WriteLine(Usage);
                     return;
             }
 
