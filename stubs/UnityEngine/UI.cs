@@ -188,7 +188,7 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>Lets a canvas's graphics receive clicks; no raycast is computed here.</summary>
+    /// <summary>A canvas's raycaster, held only: no raycast is computed, and Host.Click reaches a graphic without one.</summary>
     public class GraphicRaycaster : Behaviour
     {
     }
