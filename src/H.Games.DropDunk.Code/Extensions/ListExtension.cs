@@ -80,24 +80,24 @@ namespace H.Games.DropDunk.Code.Extensions
             return collection;
         }
 
-        public static string ToStringFull<T>(this List<T> predicate)
+        public static string ToStringFull<T>(this List<T> collection)
         {
-            if(predicate == null)
+            if(collection == null)
                 return "null";
 
-            if (predicate.Count <= 0)
+            if (collection.Count <= 0)
                 return "[]";
 
             StringBuilder stringBuilder = new StringBuilder();
 
             stringBuilder.Append("[ ");
-            for (int i = 0; i < predicate.Count - 1; i++)
+            for (int i = 0; i < collection.Count - 1; i++)
             {
-                stringBuilder.Append(predicate[i]);
+                stringBuilder.Append(collection[i]);
                 stringBuilder.Append(", ");
             }
 
-            stringBuilder.Append(predicate[predicate.Count - 1]);
+            stringBuilder.Append(collection[collection.Count - 1]);
             stringBuilder.Append(" ]");
 
             return stringBuilder.ToString();

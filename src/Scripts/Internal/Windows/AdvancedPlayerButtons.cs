@@ -68,23 +68,23 @@ namespace H.Internal.Windows
              urlButton.Setup(buttonData.url, sprite, () => ShownAnalyticsLog(buttonData.analyticsTag), () => ClickAnalyticsLog(buttonData.analyticsTag));
         }
 
-        private void ShownAnalyticsLog(string st3)
+        private void ShownAnalyticsLog(string analyticsTag)
         {
-            AnalyticsLog("redirect_button_shown", st3);
+            AnalyticsLog("redirect_button_shown", analyticsTag);
         }
 
-        private void ClickAnalyticsLog(string st3)
+        private void ClickAnalyticsLog(string analyticsTag)
         {
-            AnalyticsLog("redirect_button_clicked", st3);
+            AnalyticsLog("redirect_button_clicked", analyticsTag);
         }
 
-        private void AnalyticsLog(string eventType, string st3)
+        private void AnalyticsLog(string eventName, string analyticsTag)
         {
             var customEventData = new CustomEventData(
-                eventType,
+                eventName,
                 AnalyticsConst.VALUE_GAMEPLAY,
                 AnalyticsConst.VALUE_RESULT,
-                st3,
+                analyticsTag,
                 AnalyticsTarget.HBI | AnalyticsTarget.Firebase | AnalyticsTarget.AppsFlyer
             );
 

@@ -212,9 +212,9 @@ namespace H.Internal.RetentionBonus
             else
             {
                 Singleton<GameplayInterfaceController>.GetInstance().Hide();
-                var continueAnim = Instantiate(itemRecieveAnim);
-                continueAnim.transform.SetParent(HFramework.Windows.GetWindow<Windows.WindowCustomization>().transform.parent, false);
-                continueAnim.StartAnimation(
+                var itemAnim = Instantiate(itemRecieveAnim);
+                itemAnim.transform.SetParent(HFramework.Windows.GetWindow<Windows.WindowCustomization>().transform.parent, false);
+                itemAnim.StartAnimation(
                     GetSpriteForID(HCommon.RetentionBonus.GetNextBonusItem(), HCommon.Config.GetGameConfig().EconomyConfig.VanityShop),
                     OnGiftRecievedAnimEnd);
             }

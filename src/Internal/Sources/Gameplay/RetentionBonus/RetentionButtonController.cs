@@ -24,7 +24,7 @@ namespace H.Internal.RetentionBonus
         [SerializeField]
         private GameObject gitfIcon;
 
-        private int timeSinceCountdownStarted;
+        private int timeLeftToGift;
         private Text retentionText;
 
         [UsedImplicitly]
@@ -75,16 +75,16 @@ namespace H.Internal.RetentionBonus
 
         private void BeginTimerCountdown()
         {
-            timeSinceCountdownStarted = HCommon.RetentionBonus.GetTimeLeftToGift();
+            timeLeftToGift = HCommon.RetentionBonus.GetTimeLeftToGift();
 
-            var isTimerOut = timeSinceCountdownStarted <= 0;
+            var isTimerOut = timeLeftToGift <= 0;
             if (isTimerOut)
             {
                 ActivateRetentionGift(true);
                 return;
             }
 
-            UpdateTimer(timeSinceCountdownStarted);
+            UpdateTimer(timeLeftToGift);
             StartCoroutine(StartRetentionCountdown());
         }
 

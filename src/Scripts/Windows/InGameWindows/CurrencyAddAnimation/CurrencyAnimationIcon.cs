@@ -60,10 +60,10 @@ namespace H.Internal.Windows.InGameWindows.CurrencyAddAnimation
 
             const PathType pathType = PathType.CatmullRom;
 
-            var waitTime = Random.Range(parameters.coins.secondPathMinTime, parameters.coins.secondPathMaxTime);
+            var secondPathTime = Random.Range(parameters.coins.secondPathMinTime, parameters.coins.secondPathMaxTime);
             var tween = rectTransform.DOLocalPath(
                     new Vector3[] {controlPoint2, dPoint},
-                    waitTime,
+                    secondPathTime,
                     pathType, PathMode.TopDown2D, 10
                 )
                 .SetEase(Ease.InQuint)

@@ -91,10 +91,10 @@ namespace H.Framework.Ads
 
         private void LogRewardedAdEnded(AdsResult adResult, string adsProvider)
         {
-            var interstitialCommon = HFramework.Config.GetConfig<InterstitialConfig>();
-            if (interstitialCommon != null)
+            var interstitialConfig = HFramework.Config.GetConfig<InterstitialConfig>();
+            if (interstitialConfig != null)
             {
-                var adValue = interstitialCommon.CurrencyAdValue;
+                var adValue = interstitialConfig.CurrencyAdValue;
                 HCommon.Analytics.LogCustomEvent(
                     new CustomEventData("video_finished",
                     AnalyticsConst.VALUE_MONETIZATION,

@@ -53,7 +53,7 @@ namespace H.Common
 
         public void IncrementEventParam(string paramName)
         {
-            var paramIndex = HasEventParam(paramName);
+            var paramIndex = FindEventParamIndex(paramName);
             if (paramIndex != -1)
                 eventParams[paramIndex] = new StatisticsEventParam(paramName, eventParams[paramIndex].paramValue + 1);
             else
@@ -64,14 +64,14 @@ namespace H.Common
 
         public object GetParamIfExist(string paramName)
         {
-            var paramIndex = HasEventParam(paramName);
+            var paramIndex = FindEventParamIndex(paramName);
             if (paramIndex != -1)
                 return eventParams[paramIndex].paramValue;
             else
                 return null;
         }
 
-        private int HasEventParam(string paramName)
+        private int FindEventParamIndex(string paramName)
         {
             for (int i = 0; i < eventParams.Count; i++)
             {
