@@ -24,7 +24,7 @@ namespace H.Games.DropDunk.Code.Gameplay {
         }
 
         private void Initialize() {
-            margin = 5.625f - transform.localScale.x / 2;
+            margin = CameraManager.DEFAULT_WIDTH - transform.localScale.x / 2;
             ChangePlayerSprite(DropDunkSingleton<GamestateController>.Instance.Gamestate.CurrentPlayerId);
         }
 

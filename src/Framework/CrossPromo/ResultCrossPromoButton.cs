@@ -57,12 +57,11 @@ namespace H.Internal.CrossPromo
         {
             string eventGroup = AnalyticsConst.VALUE_MENU;
             string eventType = AnalyticsConst.VALUE_BUTTON;
-            string eventDescription = description;
             var customParameters = new System.Collections.Generic.Dictionary<string, object>();
             customParameters.Add(AnalyticsConst.PARAM_PROMO_GAME, HFramework.CrossPromo.GetPromoGame());
             customParameters.Add(AnalyticsConst.PARAM_CROSS_PROMO_COLOR, HFramework.CrossPromo.IsRedButtonEnabled());
             
-            var data = new CustomEventData(eventName, eventGroup, eventType, eventDescription, customParameters,
+            var data = new CustomEventData(eventName, eventGroup, eventType, description, customParameters,
                 AnalyticsTarget.HBI | AnalyticsTarget.Firebase | AnalyticsTarget.AppsFlyer);
             
             HCommon.Analytics.LogCustomEvent(data);

@@ -171,7 +171,7 @@ namespace H.Games.DropDunk.Code.Gameplay
 
 		private void ShowAccuracyLabel(string accuracy)
 		{
-			GameMaster.PopupText.ShowText(accuracy.ToUpper(), new Vector3(0, -200, 0));;
+			GameMaster.PopupText.ShowText(accuracy.ToUpper(), new Vector3(0, -200, 0));
 		}
 
 		private void OnGroundHit()

@@ -29,8 +29,7 @@ namespace H.Internal.Windows.InGameWindows.CurrencyAddAnimation
             
             foreach (Image smokeCloud in smokeClouds)
             {
-                Image cloud = smokeCloud;
-                AnimateSmokeCloud(parameters, cloud);
+                AnimateSmokeCloud(parameters, smokeCloud);
             }
         }
 

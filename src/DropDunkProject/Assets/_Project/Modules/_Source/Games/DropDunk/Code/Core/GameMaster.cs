@@ -212,7 +212,7 @@ namespace H.Games.DropDunk.Code.Core
             if (Points > GamestateController.Instance.Gamestate.GetBestScore())
             {
                 GamestateController.Instance.TrySetBestScore(Points);
-                HCommon.Leaderboards.SetScoreDefault((long) Points);
+                HCommon.Leaderboards.SetScoreDefault(Points);
             }
 
             Player.StopMove();

@@ -47,15 +47,14 @@ namespace H.Games.DropDunk.Code.Core
 
         public void Despawn(GameObject target)
         {
-            var targetObject = target;
-            var targetName = targetObject.name;
+            var targetName = target.name;
             if (!despawnedObjects.ContainsKey(targetName))
             {
                 despawnedObjects.Add(targetName, new Queue<GameObject>());
             }
                 
-            despawnedObjects[targetName].Enqueue(targetObject);
-            targetObject.Deactivate();
+            despawnedObjects[targetName].Enqueue(target);
+            target.Deactivate();
 
         }
 
