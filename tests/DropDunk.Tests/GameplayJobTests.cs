@@ -12,7 +12,7 @@ using Xunit;
 
 namespace DropDunk.Tests
 {
-    /// <summary>The game from the start of the example's app: jobs J1-J12.</summary>
+    /// <summary>The game from the start of the example's app.</summary>
     public class GameplayJobTests
     {
         private static Ball DropBall(float x, float y, Vector2 velocity = default)
@@ -26,7 +26,7 @@ namespace DropDunk.Tests
         private static float PlayerX => GameMaster.Player.transform.position.x;
 
         [Fact]
-        public void J1_TheAppSignsInAndOpensTheGameplaySceneWithTheStartWindow()
+        public void TheAppSignsInAndOpensTheGameplaySceneWithTheStartWindow()
         {
             TestWorld.StartApp();
             Assert.NotNull(TestWorld.Find<GameMaster>());
@@ -34,7 +34,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J2_StartButtonStartsTheGameplay()
+        public void StartButtonStartsTheGameplay()
         {
             TestWorld.StartGame();
             Assert.True(GameMaster.Instance.IsInGameplay);
@@ -45,7 +45,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J3_DraggingMovesThePaddleInsideTheScreenMargins()
+        public void DraggingMovesThePaddleInsideTheScreenMargins()
         {
             TestWorld.StartGame();
             Host.Touch(900, 500);
@@ -57,7 +57,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J4_TheFirstDragStartsTheCannonsAndTheWavesStepUpTheDifficulty()
+        public void TheFirstDragStartsTheCannonsAndTheWavesStepUpTheDifficulty()
         {
             TestWorld.StartGame();
             ConsoleParameters.GodMode = true;
@@ -89,7 +89,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J5_ABallOnThePaddleBouncesTowardTheBasketAndAPerfectHitShowsTheFireTrail()
+        public void ABallOnThePaddleBouncesTowardTheBasketAndAPerfectHitShowsTheFireTrail()
         {
             TestWorld.StartGame();
             var ball = DropBall(0, -3);
@@ -100,7 +100,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J6_ABallThroughABasketScoresOnTheHud()
+        public void ABallThroughABasketScoresOnTheHud()
         {
             TestWorld.StartGame();
             DropBall(4.5f, 3.5f);
@@ -110,7 +110,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J7_ABallTouchingACoinCollectsIt()
+        public void ABallTouchingACoinCollectsIt()
         {
             TestWorld.StartGame();
             var coin = ObjectPool.Instance.Spawn<Coin>(Resources.Load<GameObject>("Prefabs/Coin"));
@@ -123,7 +123,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J8_LosingTheLastLifeSavesTheBestScoreAndOffersContinue()
+        public void LosingTheLastLifeSavesTheBestScoreAndOffersContinue()
         {
             TestWorld.StartGame();
             DropBall(4.5f, 3.5f);
@@ -137,7 +137,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J9_TheContinueVideoRestoresTheLivesAndTheGameGoesOn()
+        public void TheContinueVideoRestoresTheLivesAndTheGameGoesOn()
         {
             TestWorld.StartGame();
             Host.Touch(900, 500);
@@ -155,7 +155,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J10_NoThanksOpensTheResultWithTheScoresInTheConfigColours()
+        public void NoThanksOpensTheResultWithTheScoresInTheConfigColours()
         {
             TestWorld.StartGame();
             DropBall(4.5f, 3.5f);
@@ -170,7 +170,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J11_RestartReloadsTheGameplaySceneWithTheStartWindow()
+        public void RestartReloadsTheGameplaySceneWithTheStartWindow()
         {
             TestWorld.StartGame();
             LoseAllLives();
@@ -188,7 +188,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J12_PauseStopsTimeAndResumeGoesOn()
+        public void PauseStopsTimeAndResumeGoesOn()
         {
             TestWorld.StartGame();
             TestWorld.Click("PauseButton");

@@ -20,13 +20,13 @@ using Xunit;
 
 namespace DropDunk.Tests
 {
-    /// <summary>Leaderboards, avatars, Facebook, saves across runs, console, screenshot, window buttons, shop chain, hub: jobs J18-J28.</summary>
+    /// <summary>Leaderboards, avatars, Facebook, saves across runs, console, screenshot, window buttons, shop chain, hub.</summary>
     public class PlatformJobTests
     {
         private static string Board => TestWorld.Text("GameName");
 
         [Fact]
-        public void J18_TheRankButtonOpensTheLeaderboardsAndNextPreviousOrASwipeSwitchesGames()
+        public void TheRankButtonOpensTheLeaderboardsAndNextPreviousOrASwipeSwitchesGames()
         {
             TestWorld.StartApp();
             TestWorld.Click("RankButton");
@@ -64,7 +64,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J19_PickingAnAvatarSavesItMovesTheFrameAndUpdatesTheLeaderboard()
+        public void PickingAnAvatarSavesItMovesTheFrameAndUpdatesTheLeaderboard()
         {
             TestWorld.StartApp();
             TestWorld.Click("SettingsButton");
@@ -79,7 +79,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J20_FacebookSignInFetchesTheProfileGivesTheBonusOnceAndMergesTheAccountsSaves()
+        public void FacebookSignInFetchesTheProfileGivesTheBonusOnceAndMergesTheAccountsSaves()
         {
             var folder = TestWorld.StartApp();
             var anonymous = HFramework.Auth.CurrentUser.UId;
@@ -136,7 +136,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J21_ProgressAndChoicesAreKeptAcrossRunsAndTheGameSaveIsUploaded()
+        public void ProgressAndChoicesAreKeptAcrossRunsAndTheGameSaveIsUploaded()
         {
             var folder = TestWorld.StartGame();
             HCommon.Shop.TryAddSoftCurrency(7);
@@ -163,7 +163,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J22_EveryEventCarriesTheGamesParametersAndClosingAWindowLogsBackOpened()
+        public void EveryEventCarriesTheGamesParametersAndClosingAWindowLogsBackOpened()
         {
             TestWorld.StartGame();
             Assert.Contains("Analytics HBI: back_opened (launch) {chips=0, games=1, best_score=0}", TestWorld.Log);
@@ -172,7 +172,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J23_MusicCrossFadesOnStartAndPauseAndEffectsPlay()
+        public void MusicCrossFadesOnStartAndPauseAndEffectsPlay()
         {
             TestWorld.StartApp();
             var menu = TestWorld.Find("MenuMusic").GetComponent<AudioSource>();
@@ -196,7 +196,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J24_TheConsoleManagerRegistersItsButtonsWhileTheConsoleControllerDestroysItself()
+        public void TheConsoleManagerRegistersItsButtonsWhileTheConsoleControllerDestroysItself()
         {
             TestWorld.StartApp();
             var console = TestWorld.Find<ConsoleManager>();
@@ -214,7 +214,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J25_KeyKSavesAScreenshot()
+        public void KeyKSavesAScreenshot()
         {
             var folder = TestWorld.StartApp();
             Host.PressKey(KeyCode.K);
@@ -223,7 +223,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J26_WindowButtonsOpenTheirWindowsAndLogThePage()
+        public void WindowButtonsOpenTheirWindowsAndLogThePage()
         {
             TestWorld.StartGame();
             TestWorld.Click("PauseButton");
@@ -241,7 +241,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J27_ABuyRunsTheChainActionAndClosesTheShopAndACancelClosesUpToTheParent()
+        public void ABuyRunsTheChainActionAndClosesTheShopAndACancelClosesUpToTheParent()
         {
             TestWorld.StartApp();
             var bought = 0;
@@ -268,7 +268,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J28_EachLoadedSceneHasTheGamesWalletReady()
+        public void EachLoadedSceneHasTheGamesWalletReady()
         {
             var folder = TestWorld.StartApp();
             var wallet = SavePathBuilder.BuildWalletSavePath(HFramework.Auth.CurrentUser.UId, "DropDunk");

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace DropDunk.Tests
 {
-    /// <summary>The start, customization and result windows' extras: jobs J13-J17.</summary>
+    /// <summary>The start, customization and result windows' extras.</summary>
     public class WindowJobTests
     {
         /// <summary>Plays a game to its end and opens the Result window; the games played before it are made even or odd.</summary>
@@ -36,7 +36,7 @@ namespace DropDunk.Tests
         private static bool IsActive(string name) => TestWorld.Find(name) != null;
 
         [Fact]
-        public void J13_TheCurrencyVideoAddsTheConfiguredCurrencyWithTheCoinAnimation()
+        public void TheCurrencyVideoAddsTheConfiguredCurrencyWithTheCoinAnimation()
         {
             OpenResult(true);
             Assert.True(IsActive("CurrencyVideoButton"));
@@ -50,7 +50,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J14_AnItemIsBoughtWhenAffordableAndPickedAtOnceAndAFailedSpendOpensTheShop()
+        public void AnItemIsBoughtWhenAffordableAndPickedAtOnceAndAFailedSpendOpensTheShop()
         {
             var folder = TestWorld.Reset();
             HCommon.Shop.TryAddSoftCurrency(30);
@@ -81,7 +81,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J15_TheRetentionGiftCountsDownAndOnceReadyIsClaimedIntoTheWallet()
+        public void TheRetentionGiftCountsDownAndOnceReadyIsClaimedIntoTheWallet()
         {
             var folder = TestWorld.StartApp();
             Assert.Matches("^00:00:(09|10)$", TestWorld.Text("RetentionTime"));
@@ -111,7 +111,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J16_ShareHidesAndRecoloursTheScreenCapturesItAndHandsItToTheShareSheet()
+        public void ShareHidesAndRecoloursTheScreenCapturesItAndHandsItToTheShareSheet()
         {
             OpenResult(false);
             Host.Click(TestWorld.Find("ShareButton"));
@@ -129,7 +129,7 @@ namespace DropDunk.Tests
         }
 
         [Fact]
-        public void J17_TheCrossPromoButtonShowsOnceItsImageIsFetchedAndOpensThePromotedGame()
+        public void TheCrossPromoButtonShowsOnceItsImageIsFetchedAndOpensThePromotedGame()
         {
             using (new LocalImageServer())
             {
