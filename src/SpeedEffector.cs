@@ -16,7 +16,7 @@ namespace H.Games.DropDunk.Code.Gameplay {
 
         private int direction;
         private float speed = SPIN_DEFAULT;
-        private float currentSpeed;
+        private float targetSpeed;
         private float currentForce;
 
         private void Awake() {
@@ -46,7 +46,7 @@ namespace H.Games.DropDunk.Code.Gameplay {
 
         private void ChangeForce() {
             float sign = UnityEngine.Random.Range(-1f, 1f);
-            currentSpeed = direction * (SPIN_BASE + SPIN_DEVIATION * sign);
+            targetSpeed = direction * (SPIN_BASE + SPIN_DEVIATION * sign);
             currentForce = direction * (FORCE_BASE + FORCE_DEVIATION * sign);
             StartCoroutine(SmoothChangeSpeed(0.5f));
         }
@@ -62,7 +62,7 @@ namespace H.Games.DropDunk.Code.Gameplay {
             float delta = 0;
             while (delta < time) {
                 float step = delta / time;
-                speed = Mathf.Lerp(speed, currentSpeed, step);
+                speed = Mathf.Lerp(speed, targetSpeed, step);
                 delta += Time.deltaTime;
                 yield return null;
             }

@@ -28,9 +28,9 @@ namespace H.Framework.RetentionBonus
 
         private void InitService()
         {
-            GameObject storeService = new GameObject("RetentionService");
-            storeService.AddComponent<DontDestroyOnLoad>();
-            service = storeService.AddComponent<RetentionBonusService>();
+            GameObject serviceObject = new GameObject("RetentionService");
+            serviceObject.AddComponent<DontDestroyOnLoad>();
+            service = serviceObject.AddComponent<RetentionBonusService>();
         }
 
         public static bool IsGiftModeEnabled
@@ -120,14 +120,14 @@ namespace H.Framework.RetentionBonus
             
             var gift = GetCurrentGift() as RetentionBonusItem;
 
-            string valueAsString = "cashID";
+            string itemId = "cashID";
 
             var gameWallet = HCommon.Save.GetGameWallet();
 
             if (gift !=null)
             {
                 gameWallet.AddVanityItem(gift.itemCategory, gift.itemID);
-                valueAsString = gift.itemID;
+                itemId = gift.itemID;
             }
             else
             {
@@ -138,14 +138,14 @@ namespace H.Framework.RetentionBonus
 
             UpdatePlayerStatistics();
 
-            LogGiftClaimed(valueAsString, GetItemValue(valueAsString, gift == null ? string.Empty : gift.itemCategory), GetItemCategory(gift));
+            LogGiftClaimed(itemId, GetItemValue(itemId, gift == null ? string.Empty : gift.itemCategory), GetItemCategory(gift));
 
             Service.StartGiftTimer(true);
 
             if(OnNewCountdownStart != null)
                 OnNewCountdownStart();
             
-            return valueAsString;
+            return itemId;
         }
 
         private static void UpdatePlayerStatistics()

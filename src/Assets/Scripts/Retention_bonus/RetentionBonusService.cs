@@ -17,19 +17,19 @@ namespace H.Framework.RetentionBonus
         {
             if (giftStartDate != DateTime.MinValue) return giftStartDate;
 
-            long startBonusTicks = 0;
-            startBonusTicks = StartBonusTicks(startBonusTicks);
-            if (startBonusTicks <= 0) return giftStartDate;
+            long startBonusTimestamp = 0;
+            startBonusTimestamp = StartBonusTimestamp(startBonusTimestamp);
+            if (startBonusTimestamp <= 0) return giftStartDate;
 
-            giftStartDate = startBonusTicks.GetDate();
+            giftStartDate = startBonusTimestamp.GetDate();
             return giftStartDate;
         }
 
-        private static long StartBonusTicks(long startBonusTicks)
+        private static long StartBonusTimestamp(long startBonusTimestamp)
         {
             if (PlayerPrefs.HasKey(START_BONUS_TIMESTAMP))
-                startBonusTicks = PlayerPrefs.GetInt(START_BONUS_TIMESTAMP);
-            return startBonusTicks;
+                startBonusTimestamp = PlayerPrefs.GetInt(START_BONUS_TIMESTAMP);
+            return startBonusTimestamp;
         }
 
         public int GetTimePassed()

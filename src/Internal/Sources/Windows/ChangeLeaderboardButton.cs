@@ -13,8 +13,8 @@ namespace H.Internal.Windows
         public void OnClick()
         {
             var windowLeaderbaords = GetComponentInParent<WindowLeaderboards>();
-            var localPosition = windowLeaderbaords.GetComponent<RectTransform>().anchoredPosition;
-            if (Equals(localPosition, Vector2.zero))
+            var anchoredPosition = windowLeaderbaords.GetComponent<RectTransform>().anchoredPosition;
+            if (Equals(anchoredPosition, Vector2.zero))
             {
                 Swipe(windowLeaderbaords);
             }

@@ -34,13 +34,13 @@ namespace H.Internal.Windows
             }
         }
 
-        private static void SetImagesColor(Image[] images, Color baseColor)
+        private static void SetImagesColor(Image[] images, Color color)
         {
             foreach (Image image in images)
             {
                 if (image != null)
                 {
-                    image.color = baseColor;
+                    image.color = color;
                 }
             }
         }

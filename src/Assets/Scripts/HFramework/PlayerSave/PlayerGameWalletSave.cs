@@ -66,14 +66,14 @@ namespace H.Framework.PlayerSave
             var other = (PlayerGameWalletSave)mergeWith;
             foreach (var record in other.transactions)
             {
-                var own = transactions.FindIndex(t => t.DeviceID == record.DeviceID);
-                if (own < 0)
+                var ownIndex = transactions.FindIndex(t => t.DeviceID == record.DeviceID);
+                if (ownIndex < 0)
                 {
                     transactions.Add(record);
                 }
-                else if (record.Transactions > transactions[own].Transactions)
+                else if (record.Transactions > transactions[ownIndex].Transactions)
                 {
-                    transactions[own] = record;
+                    transactions[ownIndex] = record;
                 }
             }
 

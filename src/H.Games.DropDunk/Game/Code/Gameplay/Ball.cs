@@ -153,13 +153,13 @@ namespace H.Games.DropDunk.Code.Gameplay
 				? GameMaster.BasketLeft.transform.position
 				: GameMaster.BasketRight.transform.position);
 
-			float errorFactor;
+			float errorOffset;
 			if (accuracy == ScoreType.BAD)
-				errorFactor = (1f - (GameMaster.ErrorFactor*5f)) * collideDifference;
+				errorOffset = (1f - (GameMaster.ErrorFactor*5f)) * collideDifference;
 			else
-				errorFactor = (1f - GameMaster.ErrorFactor) * collideDifference;
+				errorOffset = (1f - GameMaster.ErrorFactor) * collideDifference;
 
-			var dX = Mathf.Abs(basketPos.x - errorFactor - GameMaster.Player.transform.position.x);
+			var dX = Mathf.Abs(basketPos.x - errorOffset - GameMaster.Player.transform.position.x);
 			var dY = Mathf.Abs(basketPos.y - GameMaster.Player.transform.position.y);
 				
 			bounceVelocity.x = direction * dX/ BOUNCE_TIME;

@@ -21,19 +21,19 @@ namespace H.Internal.Windows.InGameWindows.CurrencyAddAnimation
             rectTransform.position = spawnPosition;
             rectTransform.eulerAngles = new Vector3(0, 0, Random.Range(0, 360));
 
-            var dPoint = transform.parent.InverseTransformPoint(endPosition);
+            var endLocalPosition = transform.parent.InverseTransformPoint(endPosition);
 
-            var newPositionParent = transform.parent.InverseTransformPoint(spawnPosition);
+            var spawnLocalPosition = transform.parent.InverseTransformPoint(spawnPosition);
             
             SetupSprite(currencyIcon);
 
             var randPosition = RandomPositionAround(
-                newPositionParent,
+                spawnLocalPosition,
                 parameters.coins.maxDistance
             );
 
             var controlPoint1 = GetMiddleRandPerpendicularPosition(rectTransform.localPosition, randPosition);
-            var controlPoint2 = GetMiddleRandPerpendicularPosition(randPosition, dPoint);
+            var controlPoint2 = GetMiddleRandPerpendicularPosition(randPosition, endLocalPosition);
             
             var seq = DOTween.Sequence();
 
@@ -62,7 +62,7 @@ namespace H.Internal.Windows.InGameWindows.CurrencyAddAnimation
 
             var secondPathTime = Random.Range(parameters.coins.secondPathMinTime, parameters.coins.secondPathMaxTime);
             var tween = rectTransform.DOLocalPath(
-                    new Vector3[] {controlPoint2, dPoint},
+                    new Vector3[] {controlPoint2, endLocalPosition},
                     secondPathTime,
                     pathType, PathMode.TopDown2D, 10
                 )

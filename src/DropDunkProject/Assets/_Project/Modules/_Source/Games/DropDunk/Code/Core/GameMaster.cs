@@ -228,11 +228,11 @@ namespace H.Games.DropDunk.Code.Core
         
         private Vector2 GetSoftCurrencyIconPosition()
         {
-            var miniShop = FindObjectOfType<DorraniaSoftCurrencyCounter>();
+            var currencyCounter = FindObjectOfType<DorraniaSoftCurrencyCounter>();
 
-            if (miniShop != null)
+            if (currencyCounter != null)
             {
-                var position = miniShop.Icon.transform.position;
+                var position = currencyCounter.Icon.transform.position;
                 Vector2 worldPos = Camera.main.ScreenToWorldPoint(position);
                 return worldPos;
             }
