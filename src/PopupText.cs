@@ -23,7 +23,7 @@ namespace H.Games.DropDunk.Code.Gameplay {
         private IEnumerator Hide(GameObject textObject) {
             yield return new WaitForSecondsRealtime(1);
 
-            DropDunkSingleton<ObjectPool>.Instance.Despawn(textObject.gameObject);
+            DropDunkSingleton<ObjectPool>.Instance.Despawn(textObject);
         }
 
         public void ShowText(string text) {

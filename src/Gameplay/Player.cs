@@ -90,7 +90,7 @@ namespace H.Games.DropDunk.Code.Gameplay {
         }
 
         public void ShowHit(Vector3 position) {
-            GameObject obj = DropDunkSingleton<ObjectPool>.Instance.Spawn<GameObject>(bounceParticle.gameObject);
+            GameObject obj = DropDunkSingleton<ObjectPool>.Instance.Spawn<GameObject>(bounceParticle);
             obj.transform.parent = transform;
             obj.transform.position = position;
             obj.transform.localScale = Vector3.one;

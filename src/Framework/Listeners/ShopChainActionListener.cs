@@ -46,8 +46,7 @@ namespace H.Internal.Listeners
         // do not use inside window, or parents be destroyed before child, in this case use listener from pressed button
         public static void AddChainActionListener(Window window, GameObject buttonObject, UnityAction action)
         {
-            var windowGameObject = window.gameObject;
-            var listener = windowGameObject.gameObject.AddComponent<ShopChainActionListener>();
+            var listener = window.gameObject.AddComponent<ShopChainActionListener>();
             listener.onBuyItem += action;
 
             var parentListener = buttonObject.GetComponentInParent<ShopChainActionListener>();

@@ -58,13 +58,11 @@ namespace H.Internal.Windows.InGameWindows.CurrencyAddAnimation
                 })
             ).SetDelay(Random.Range(0, parameters.coins.firstPathMaxDelay));
 
-            const PathType pathType = PathType.CatmullRom;
-
             var secondPathTime = Random.Range(parameters.coins.secondPathMinTime, parameters.coins.secondPathMaxTime);
             var tween = rectTransform.DOLocalPath(
                     new Vector3[] {controlPoint2, endLocalPosition},
                     secondPathTime,
-                    pathType, PathMode.TopDown2D, 10
+                    PathType.CatmullRom, PathMode.TopDown2D, 10
                 )
                 .SetEase(Ease.InQuint)
                 .SetDelay(Random.Range(0, parameters.coins.secondPathMaxDelay))
