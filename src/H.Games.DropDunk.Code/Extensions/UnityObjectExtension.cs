@@ -4,9 +4,9 @@ namespace H.Games.DropDunk.Code.Extensions
 {
     public static class UnityObjectExtensions
     {
-        public static bool Destroyed(this MonoBehaviour engineObject)
+        public static bool Destroyed(this MonoBehaviour unityObject)
         {
-            return engineObject == null || engineObject.IsDestroyed() || engineObject.transform == null || engineObject.transform.IsDestroyed() || engineObject.gameObject == null || engineObject.gameObject.IsDestroyed();
+            return unityObject == null || unityObject.IsDestroyed() || unityObject.transform == null || unityObject.transform.IsDestroyed() || unityObject.gameObject == null || unityObject.gameObject.IsDestroyed();
         }
     }
 }

@@ -88,9 +88,9 @@ namespace H.Internal.Windows.InGameWindows.CurrencyAddAnimation
         private Vector2 GetMiddleRandPerpendicularPosition(Vector2 start, Vector2 end)
         {
             var middlePosition = Vector2.Lerp(start, end, 0.5f);
-            var perpendicularVector = middlePosition - start;
+            var direction = middlePosition - start;
                 
-            Vector3 cross = Vector3.Cross(perpendicularVector, Vector3.forward).normalized;
+            Vector3 cross = Vector3.Cross(direction, Vector3.forward).normalized;
 
             var distance = Vector3.Distance(start, end)*0.25f;
             var middlePerpendicularPos = middlePosition + (Vector2)cross * distance * Random.Range(-1f, 1f);

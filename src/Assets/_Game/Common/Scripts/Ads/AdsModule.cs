@@ -38,11 +38,11 @@ namespace H.Framework.Ads
         {
             get
             {
-                foreach (var c in adsServices)
+                foreach (var service in adsServices)
                 {
-                    if (c.IsPlayingAd)
+                    if (service.IsPlayingAd)
                     {
-                        return c.IsPlayingAd;
+                        return service.IsPlayingAd;
                     }
                 }
                 return false;
