@@ -140,8 +140,7 @@ namespace H.Internal.RetentionBonus
         private void SetupGiftIcon()
         {
             var vanityShopLists = HFramework.Economy.GetVanityShopLists();
-            var sprite = GetSpriteForID(HCommon.RetentionBonus.GetNextBonusItem(), vanityShopLists);
-            giftImage.sprite = sprite;
+            giftImage.sprite = GetSpriteForID(HCommon.RetentionBonus.GetNextBonusItem(), vanityShopLists);
         }
 
         private static Sprite GetSpriteForID(RetentionBonusItemBase nextGift, List<VanityShop> vanityShopLists)
